@@ -1,0 +1,161 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using System.Windows.Forms;
+using ICSharpCode.TextEditor;
+using ICSharpCode.TextEditor.Document;
+using System.Configuration.Install;
+
+using PRINOLOR.xAP.Framework;
+using PRINOLOR.xAP.Framework.Message;
+using PRINOLOR.xAP.Framework.Transport;
+using PRINOLOR.xAP.Framework.Windows;
+using MWA.Progress;
+
+namespace PRINOLOR.xAP.Applications.Viewer
+{
+    internal class URLs : xAPURLLinks
+    {
+        public static readonly string APP_UPDATES = "http://www.updates.example/modules.php?name=Downloads&d_op=viewdownload&cid=4";
+    }
+
+    internal class HistoryLoader
+    {
+        private IWorkerMainForm m_main_form;
+
+        public HistoryLoader(IWorkerMainForm main_form)
+        {
+            m_main_form = main_form;
+        }
+
+        private IWorkerMainForm MainForm
+        {
+            get { return m_main_form; }
+        }
+
+        public void Load()
+        {
+            FileStream f = null;
+
+            try
+            {
+                if (this.MainForm.LoadHistoryDialog.ShowDialog(this.MainForm.Form) == DialogResult.OK)
+                {
+                    HistoryHeader header = null;
+                    IFormatter formatter = new BinaryFormatter();
+
+                    f = File.OpenRead(this.MainForm.LoadHistoryDialog.FileName);
+                    header = (HistoryHeader)formatter.Deserialize(f);
+
+                    if (header.IsCompatible() == true)
+                    {
+                        f.Close();
+                        f = null;
+
+                        if (this.MainForm.ListenerState != ViewerState.Paused)
+                        {
+                            this.MainForm.PauseMessageDisplay();
+                        }
+
+                        this.MainForm.ResetTreeAndGrid();
+
+                        LoadSaveHistoryState state = new LoadSaveHistoryState((IProgressCallback)null, this.MainForm.LoadHistoryDialog.FileName);
+
+                        ThreadPool.QueueUserWorkItem(new WaitCallback(LoadMessageHistoryThreadProc), state);
+                    }
+                    else // Message history file is for incompatible version type
+                    {
+                        MessageBox.Show(this.MainForm.Form, "The saved message history file is incompatible with this version of Viewer.", xAPSettings.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this.MainForm.Form, "Message history load failed:" + ex.Message, xAPSettings.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                this.MainForm.OutputMessageBarStatusMessage("");
+            }
+            finally
+            {
+                if (f != null) f.Close();
+            }
+        }
+
+        private void LoadMessageHistoryThreadProc(object state)
+        {
+            Cursor saved = Cursor.Current;
+            FileStream f = null;
+            LoadSaveHistoryState load_temp = null;
+            string final_status = null;
+
+            Cursor.Current = Cursors.WaitCursor;
+
+            try
+            {
+                HistoryHeader header = null;
+                IFormatter formatter = new BinaryFormatter();
+
+                load_temp = state as LoadSaveHistoryState;
+
+                this.MainForm.OutputMessageBarStatusMessage(String.Format("Loading message history from file {0}...", load_temp.FileName));
+
+                f = File.OpenRead(load_temp.FileName);
+                header = (HistoryHeader)formatter.Deserialize(f);
+
+                if (header.IsCompatible() == true)
+                {
+                    for (int i = 0; i < header.Count; i++)
+                    {
+                        try
+                        {
+                            xAPMessageNode tag = (xAPMessageNode)formatter.Deserialize(f);
+                            LoadMessageData(tag);
+                            Thread.Sleep(5);
+                        }
+                        catch (System.Runtime.Serialization.SerializationException) // We got bad data, but just ignore it and keep going
+                        {
+                        }
+                    }
+
+                    final_status = String.Format("Loaded {0} messages from file.", header.Count);
+                }
+            }
+            catch (Exception ex)
+            {
+                this.MainForm.OutputMessageBarStatusMessage ("Message history load failed: " + ex.Message + "\n" + ex.StackTrace);
+            }
+            finally
+            {
+                if (f != null) f.Close();
+
+                if (final_status != null) this.MainForm.OutputMessageBarStatusMessage (final_status);
+
+                Cursor.Current = saved;
+            }
+        }
+
+        private void LoadMessageData(xAPMessageNode tag)
+        {
+            if (tag.Data is xAPInvalidMessageEventArgs)
+            {
+                this.MainForm.InvalidMessage(this, (xAPInvalidMessageEventArgs)tag.Data);
+            }
+            else if (tag.Data is xAPUnknownMessageEventArgs)
+            {
+                this.MainForm.UnknownMessageReceived(this, (xAPUnknownMessageEventArgs)tag.Data);
+            }
+            else if (tag.Data is xAPListenerErrorEventArgs)
+            {
+                this.MainForm.ListenerError(this, (xAPListenerErrorEventArgs)tag.Data);
+            }
+            else if (tag.Data is xAPMessage)
+            {
+                xAPMessageEventArgs args = new xAPMessageEventArgs((xAPMessage)tag.Data, tag.From);
+
+                this.MainForm.MessageReceived(this, args);
+            }
+        }
+    }
+}
