@@ -3,6 +3,16 @@ using PRINOLOR.xAP.Framework.Message;
 namespace PRINOLOR.xAP.Framework
 {
     /// <summary>
+    /// Handles a message whose header matches a table entry.
+    /// </summary>
+    public delegate void MessageHandlerDelegate(xAPMessage message);
+
+    /// <summary>
+    /// Handles one block of a message whose header matches a table entry.
+    /// </summary>
+    public delegate void MessageBlockHandlerDelegate(xAPMessage message, xAPMessageBlock block);
+
+    /// <summary>
     /// Class used in the MessageHandlerTable
     /// </summary>
     public class MessageHandlerTableEntry

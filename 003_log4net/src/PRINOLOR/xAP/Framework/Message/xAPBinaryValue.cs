@@ -1,5 +1,4 @@
 using System;
-using PRINOLOR.Configuration;
 
 namespace PRINOLOR.xAP.Framework.Message
 {

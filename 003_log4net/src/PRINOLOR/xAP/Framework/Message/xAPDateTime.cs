@@ -1,7 +1,6 @@
 namespace PRINOLOR.xAP.Framework.Message
 {
     using System;
-    using PRINOLOR.Utilities.Extensions;
 
 	/// <summary>
 	///		Typed value for xAP date-time value

@@ -1,6 +1,5 @@
 using System;
 using PRINOLOR.xAP.Framework;
-using PRINOLOR.Configuration;
 
 namespace PRINOLOR.xAP.Framework.Message
 {

@@ -1,7 +1,6 @@
 using System;
 
 
-using PRINOLOR.Utilities.Extensions ;
 
 namespace PRINOLOR.xAP.Framework.Message
 {

@@ -425,7 +425,7 @@ namespace PRINOLOR.xAP.Framework.Message
 		{
 			xAPMessageFormatInfo format_info = xAPMessageFormatInfo.ConstructFormatInfoFromFormatString( format, formatProvider );
 			StringBuilder the_string = new StringBuilder();
-			bool not_string_start = format_info.Indent;
+			string not_string_start = format_info.Indent;
 			bool first_time = true;
 
 			foreach( xAPMessageBlock block in m_blocks )

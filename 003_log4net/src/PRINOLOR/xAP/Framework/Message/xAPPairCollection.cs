@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Text;
 using PRINOLOR.Utilities;
 using SOLTEVEX.Utilities;
-using PRINOLOR.Exceptions;
 
 namespace PRINOLOR.xAP.Framework.Message
 {
