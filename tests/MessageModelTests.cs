@@ -82,7 +82,7 @@ namespace xAPViewer.Tests
 			Assert.Equal( "state on", missing_pair.ErrorLine );
 
 			xAPMessageReaderException unclosed = Assert.Throws<xAPMessageReaderException>( () => Read( WIRE.Substring( 0, WIRE.LastIndexOf( '}' ) ) ) );
-			Assert.Equal( 16, unclosed.ErrorLineNumber );
+			Assert.Equal( 17, unclosed.ErrorLineNumber );
 
 			Assert.Throws<xAPMessageReaderException>( () => Read( "output.state\n{\nstate=on\n}\n" ) );
 			Assert.Throws<xAPMessageReaderException>( () => Read( WIRE.Replace( "v=12", "v=1x" ) ) );

@@ -158,6 +158,12 @@ namespace PRINOLOR.xAP.Framework
             {
                 m_app_settings.Reload();
             }
+
+            // The getters read the reloaded store again.
+            headerSourceVendor = headerSourceDevice = headerSourceInstance = uidformat = null;
+            heartbeatInterval = null;
+            useExtendedUIDs = null;
+            networkDomainID = uniqueDeviceID = subaddressNode = null;
         }
 
         public void Reset()
@@ -180,7 +186,7 @@ namespace PRINOLOR.xAP.Framework
 
         /// <summary>
         /// Values read from the store are cached here. Null means not read yet. Once a getter fills
-        /// a field, it does not go back to the store.
+        /// a field, it does not go back to the store until Reload.
         /// </summary>
         protected string headerSourceVendor  = null;
         protected string headerSourceDevice  = null; 
@@ -529,6 +535,7 @@ namespace PRINOLOR.xAP.Framework
             {
                 // Stored as uppercase hex text, e.g. 255 becomes "FF", to match the hex parsing in
                 // GetUIntValue.
+                this.networkDomainID = value;
                 SetValue(xAPConfig.NETWORK_DOMAIN_ID, value.ToString("X"));
             }
         }
@@ -545,10 +552,11 @@ namespace PRINOLOR.xAP.Framework
                     this.uniqueDeviceID = GetUIntValue(xAPConfig.UNIQUE_DEVICE_ID);
                 }
 
-                if (!this.uniqueDeviceID.HasValue)
+                if (this.uniqueDeviceID.GetValueOrDefault() == 0)
                 {
-                    // When no ID is stored, it is derived from the CRC32 of HeaderSource. It is
-                    // computed once and cached, so later header-source changes do not alter it.
+                    // When no ID is stored (an empty stored ID reads 0), it is derived from the
+                    // CRC32 of HeaderSource. It is computed once and cached, so later
+                    // header-source changes do not alter it.
                     this.uniqueDeviceID = CRC.CRC32(this.HeaderSource);
                 }
 
@@ -590,7 +598,7 @@ namespace PRINOLOR.xAP.Framework
             set
             {
                 this.subaddressNode = value;
-                SetValue(xAPConfig.SUBADDRESS_NODE, value);
+                SetValue(xAPConfig.SUBADDRESS_NODE, value.ToString("X"));
             }
         }
 

@@ -125,7 +125,8 @@ namespace SOLTEVEX.Utilities.Configuration
             SettingsPropertyValueCollection propvals = new SettingsPropertyValueCollection();
             // Either group may be missing, and its settings then stay unread.
             UserSettingsGroup g = settings_cfg.GetSectionGroup("userSettings") as UserSettingsGroup;
-            ApplicationSettingsGroup a = settings_cfg.GetSectionGroup("applicationSettings") as ApplicationSettingsGroup;
+            // Read from the exe file alone: Mono's merged user-level view loses each inherited value.
+            ApplicationSettingsGroup a = ConfigurationManager.OpenMappedExeConfiguration(tmap, ConfigurationUserLevel.None).GetSectionGroup("applicationSettings") as ApplicationSettingsGroup;
 
             ClientSettingsSection ccs = null;
             ClientSettingsSection user_settings = null;
@@ -220,8 +221,8 @@ namespace SOLTEVEX.Utilities.Configuration
             // when building the config to write back, &c
             ExeConfigurationFileMap tmap = new ExeConfigurationFileMap();
             tmap.ExeConfigFilename = new_config_filename;
-            tmap.LocalUserConfigFilename = System.IO.Path.Combine(LocalUserConfigDir, new_config_filename);
-            tmap.RoamingUserConfigFilename = System.IO.Path.Combine(RoamingUserConfigDir, new_config_filename);
+            tmap.LocalUserConfigFilename = System.IO.Path.Combine(LocalUserConfigDir, Path.GetFileName(new_config_filename));
+            tmap.RoamingUserConfigFilename = System.IO.Path.Combine(RoamingUserConfigDir, Path.GetFileName(new_config_filename));
 
 
             // when building the config to write back, &c
@@ -239,13 +240,16 @@ namespace SOLTEVEX.Utilities.Configuration
 
                     ClientSettingsSection user_settings = userGroup.Sections[groupName] as ClientSettingsSection;
 
-                    // Only dirty user-scoped values are written, and only into elements already
-                    // present in the section. A property with no element there is not added.
+                    // Only dirty user-scoped values are written. Each is added whole (replacing
+                    // an element of the same name), so a setting the file lacks is written too.
                     foreach (SettingsPropertyValue value in collection)
                         if (value.IsDirty && IsUserSetting(value))
-                            foreach (SettingElement element in user_settings.Settings)
-                                if (element.Name == value.Name)
-                                    element.Value.ValueXml.InnerText = value.SerializedValue.ToString(); // :)
+                        {
+                            SettingElement element = new SettingElement(value.Name, SettingsSerializeAs.String);
+                            element.Value.ValueXml = new System.Xml.XmlDocument().CreateElement("value");
+                            element.Value.ValueXml.InnerText = value.SerializedValue.ToString(); // :)
+                            user_settings.Settings.Add(element);
+                        }
 
                     // This lets the section live in the local user file, and forces the section
                     // and its declaration to be written even when unmodified.
