@@ -236,6 +236,8 @@ namespace PRINOLOR.xAP.Framework.Transport
 			bool bound = false;
 			IPEndPoint test_endpoint = new IPEndPoint(IPAddress.Loopback, port);
 			Socket test_socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+			// Mono sets ReuseAddress on new sockets; cleared so that a port in use is skipped.
+			test_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
 
 			do
 			{

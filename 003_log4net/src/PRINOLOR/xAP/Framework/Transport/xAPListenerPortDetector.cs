@@ -1,7 +1,5 @@
 using System.Net.Sockets;
 
-using PRINOLOR.Net;
-using PRINOLOR.xAP.Framework.Queue;
 using PRINOLOR.xAP.Framework.Message;
 using SOLTEVEX.Utilities;
 

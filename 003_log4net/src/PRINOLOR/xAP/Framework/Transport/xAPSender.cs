@@ -6,7 +6,6 @@ namespace PRINOLOR.xAP.Framework.Transport
     using System.Runtime.CompilerServices;
 
     using PRINOLOR.Utilities;
-    using PRINOLOR.Utilities.Extensions;
     using PRINOLOR.xAP.Framework;
     using PRINOLOR.xAP.Framework.Message;
 
@@ -55,7 +54,7 @@ namespace PRINOLOR.xAP.Framework.Transport
             // The shared destination is fixed here, once. The static Send and SendDefault methods
             // always use it.
             sm_destination = new IPEndPoint (xAPTransportInfo.GetBroadcastIP (), PRINOLOR.xAP.Framework.Message.xAPInfo.XAP_IANA_PORT);
-			sm_socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.IP);
+			sm_socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 			// Without broadcast enabled, sending to a broadcast address fails with a
 			// SocketException.
 			sm_socket.EnableBroadcast = true;
