@@ -23,48 +23,46 @@ namespace xAPViewer.Tests
         }
     }
 
+    /// <summary>
+    /// Collects the events of interest; Wait gives the first one that matches within the bound.
+    /// </summary>
+    internal class Inbox<T>
+    {
+        readonly List<T> m_items = new List<T>();
+
+        public void Add(T item)
+        {
+            lock (m_items) { m_items.Add(item); Monitor.PulseAll(m_items); }
+        }
+
+        public T Wait(Predicate<T> match)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(5000);
+            lock (m_items)
+            {
+                while (true)
+                {
+                    T found = m_items.Find(match);
+                    if (found != null) return found;
+                    TimeSpan left = end - DateTime.Now;
+                    if (left <= TimeSpan.Zero || !Monitor.Wait(m_items, left)) return m_items.Find(match);
+                }
+            }
+        }
+
+        public bool Any(Predicate<T> match)
+        {
+            lock (m_items) { return m_items.Exists(match); }
+        }
+    }
+
     [CollectionDefinition("xAP port 3639")]
     public class Port3639Collection : ICollectionFixture<LoopbackSettingsFixture> { }
 
     [Collection("xAP port 3639")]
     public class TransportTests
     {
-        const int WAIT_MS = 5000;
-
         const string LAMP_EVENT = "xap-header\n{\nv=12\nhop=1\nuid=FF123401\nclass=xAPBSC.event\nsource=acme.lamp.lounge:dimmer\n}\noutput.state\n{\nstate=on\n}\n";
-
-        /// <summary>
-        /// Collects the events of interest; Wait gives the first one that matches within the bound.
-        /// </summary>
-        class Inbox<T>
-        {
-            readonly List<T> m_items = new List<T>();
-
-            public void Add(T item)
-            {
-                lock (m_items) { m_items.Add(item); Monitor.PulseAll(m_items); }
-            }
-
-            public T Wait(Predicate<T> match)
-            {
-                DateTime end = DateTime.Now.AddMilliseconds(WAIT_MS);
-                lock (m_items)
-                {
-                    while (true)
-                    {
-                        T found = m_items.Find(match);
-                        if (found != null) return found;
-                        TimeSpan left = end - DateTime.Now;
-                        if (left <= TimeSpan.Zero || !Monitor.Wait(m_items, left)) return m_items.Find(match);
-                    }
-                }
-            }
-
-            public bool Any(Predicate<T> match)
-            {
-                lock (m_items) { return m_items.Exists(match); }
-            }
-        }
 
         static bool IsLamp(xAPMessageEventArgs e)
         {

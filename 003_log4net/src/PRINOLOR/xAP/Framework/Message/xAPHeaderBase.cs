@@ -476,37 +476,37 @@ namespace PRINOLOR.xAP.Framework.Message
              */
             string keyword = null;
             xAPInfo.HEADER_KEYWORD_TYPE keyword_type = xAPInfo.HEADER_KEYWORD_TYPE.INVALID_HEADER_PAIR_TYPE;
-            // Walks the argument's fields. Each one must also be in this header and match it,
-            // except that TARGET and TEST fields missing here are skipped. Fields that only this
-            // header has are never checked.
-            foreach ( DictionaryEntry entry in header )
+            // Walks this header's fields. Each one must also be in the argument and match it,
+            // except that TARGET and TEST fields missing there are skipped. Fields that only the
+            // argument has are never checked.
+            foreach ( DictionaryEntry entry in this )
             {
                 keyword = (string) entry.Key;
                 keyword_type = xAPInfo.HeaderKeywordToType( keyword );
 
                 /* if it is a target or a test then the keyword found in the test must be present in the
-                 * collection object - literally does the collection contain the keyword;
+                 * candidate - literally does the candidate contain the keyword;
                  * 
                  * otherwise keywords must match.
                  */
-                if ( keyword_type == xAPInfo.HEADER_KEYWORD_TYPE.TARGET && !( this.Contains( keyword_type ) ) )
+                if ( keyword_type == xAPInfo.HEADER_KEYWORD_TYPE.TARGET && !( header.Contains( keyword_type ) ) )
                 {
                     // TARGET is looked up by type, but TEST is looked up by exact keyword below,
                     // because many keywords map to the TEST type.
                     continue;
                 }
-                else if ( keyword_type == xAPInfo.HEADER_KEYWORD_TYPE.TEST && !( this.Contains( keyword ) ) )
+                else if ( keyword_type == xAPInfo.HEADER_KEYWORD_TYPE.TEST && !( header.Contains( keyword ) ) )
                 {
                     continue;
                 }
-                else if ( !( this.Contains( keyword_type ) ) )
+                else if ( !( header.Contains( keyword_type ) ) )
                 {
                     return false;
                 }
                 else
                 {
-                    // Reached only when this header has the field, so this.Target is not null in
-                    // the TARGET case.
+                    // Reached only when the argument has the field, so header.Target is not null
+                    // in the TARGET case.
                     if ( !( this.KeywordPassesFilter( keyword_type, entry, header ) ) )
                     {
                         return false;

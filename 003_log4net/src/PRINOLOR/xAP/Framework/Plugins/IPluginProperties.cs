@@ -1,0 +1,9 @@
+namespace PRINOLOR.xAP.Framework.Plugins
+{
+	/// <summary>
+	/// The properties a plug-in offers its host.
+	/// </summary>
+	public interface IPluginProperties
+	{
+	}
+}
