@@ -37,7 +37,8 @@ namespace PRINOLOR.xAP.Framework.Windows
 		{
 			DEFAULT = 0,
 			SHOW = 1,
-			HIDE = 2
+			HIDE = 2,
+			DONTCARE = DEFAULT
 		}
 
 		private static SHOW_STATUS sm_show_by_default = SHOW_STATUS.DEFAULT; 

@@ -5,8 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using PRINOLOR.xAP.Framework.Message;
 using PRINOLOR.xAP.Framework.Transport;
-using PRINOLOR.xAP.XMLSchemaClasses;
-using PRINOLOR.xAP.Framework.Windows.WinUI.Properties;
 using System.Windows.Forms.Design;
 using System.Drawing;
 
