@@ -243,7 +243,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			}
 			else
 			{
-				selmeLorLogger.Log(selmeLorLogger.Level.Warning, "Failed to open column class folder: " + col_dir.FullName, "ColumnClassManager.LoadColumnDataCode");
+				selmeLorLogger.Log(selmeLorLogger.Level.Error, "Failed to open column class folder: " + col_dir.FullName, "ColumnClassManager.LoadColumnDataCode");
 			}
 
 			return error;

@@ -6,11 +6,10 @@ namespace PRINOLOR.xAP.Applications.Viewer
 	using System.Windows.Forms;
 	using System.Drawing;
 	using PRINOLOR.xAP.Framework;
-	using PRINOLOR.xAP.Framework.API;
 	using PRINOLOR.xAP.Framework.Message;
 	using PRINOLOR.xAP.Framework.Transport;
-	using PRINOLOR.xAP.Framework.Transport.xAPHubListener;
-	using PRINOLOR.xAP.Framework.Transport.xAPListener;
+	using static PRINOLOR.xAP.Framework.Transport.xAPHubListener;
+	using static PRINOLOR.xAP.Framework.Transport.xAPListener;
 	using PRINOLOR.xAP.Framework.Windows;
 
 	/// <summary>

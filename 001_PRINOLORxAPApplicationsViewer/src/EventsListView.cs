@@ -3,7 +3,6 @@ namespace PRINOLOR.xAP.Applications.Viewer
     using System.Collections.Generic;
     using System.Windows.Forms;
 
-    using WRM.Windows.Forms.TreeViews;
     using PRINOLOR.xAP.Framework;
     using PRINOLOR.xAP.Framework.Transport;
     using PRINOLOR.xAP.Framework.Message;

@@ -574,7 +574,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		{
 			object[] parameters = new object[] {sender, event_args};
 
-			EventsGrid.BeginInvoke(EventsGrid.UnknownMessageDelg, parameters);
+			if (ListenerState == ViewerState.Started || sender is HistoryLoader)
+				EventsGrid.BeginInvoke(EventsGrid.UnknownMessageDelg, parameters);
 		}
 
 		/// <summary>
@@ -1061,7 +1062,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				// Give the user some time to read the error message
 				Thread.Sleep(10000);
 
-				var log_level = SOLTEVEX.Utilities.selmeLorLogger.Level.ERROR;
+				var log_level = SOLTEVEX.Utilities.selmeLorLogger.Level.Error;
 				selmeLorLogger.Log(log_level, ex.Message, "StartxAPListener exception");
 				selmeLorLogger.Log(log_level, ex.StackTrace, "StartxAPListener exception");
 				// Unsubscribes the form and disposes the partly created listener.
@@ -1073,7 +1074,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				// Give the user some time to read the error message
 				Thread.Sleep(10000);
 
-				var log_level = SOLTEVEX.Utilities.selmeLorLogger.Level.ERROR;
+				var log_level = SOLTEVEX.Utilities.selmeLorLogger.Level.Error;
 				selmeLorLogger.Log(log_level, ex.Message, "StartxAPListener exception");
 				selmeLorLogger.Log(log_level, ex.StackTrace, "StartxAPListener exception");
 				ShutdownxAPListener();
@@ -1415,7 +1416,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		{
 			try
 			{
-				xAPURLs.OnLinkClicked(xAPURLs.XAP_FRAMEWORK_NET);
+				URLs.OnLinkClicked(URLs.XAP_FRAMEWORK_NET);
 			}
 			catch (Exception ex)
 			{
@@ -1431,7 +1432,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		{
 			try
 			{
-				xAPURLs.OnLinkClicked(xAPURLs.XAP_AUTOMATION_ORG);
+				URLs.OnLinkClicked(URLs.XAP_AUTOMATION_ORG);
 			}
 			catch (Exception ex)
 			{
@@ -1447,7 +1448,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		{
 			try
 			{
-				xAPURLs.OnLinkClicked(xAPURLs.XAP_PRESENTATION);
+				URLs.OnLinkClicked(URLs.XAP_PRESENTATION);
 			}
 			catch (Exception ex)
 			{
@@ -1463,7 +1464,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		{
 			try
 			{
-				xAPURLs.OnLinkClicked(xAPURLs.XAP_MAILING_LIST);
+				URLs.OnLinkClicked(URLs.XAP_MAILING_LIST);
 			}
 			catch (Exception ex)
 			{
@@ -1479,7 +1480,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		{
 			try
 			{
-				xAPURLs.OnLinkClicked(URLs.APP_UPDATES);
+				URLs.OnLinkClicked(URLs.APP_UPDATES);
 			}
 			catch (Exception ex)
 			{

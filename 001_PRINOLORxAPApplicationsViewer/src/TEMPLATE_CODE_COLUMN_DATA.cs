@@ -1,9 +1,6 @@
 namespace PRINOLOR.xAP.Applications.Viewer
 {
 	using System.Windows.Forms;
-	using PRINOLOR.Win32Util;
-	using PRINOLOR.xAP.Framework.Templating;
-	using PRINOLOR.xAP.Framework.Windows.XPathMessageTable;
 
 	/// <summary>
 	/// Settings of one template code column shown in the message table: title, description,

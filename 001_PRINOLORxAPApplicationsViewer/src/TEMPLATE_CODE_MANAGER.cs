@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using CompileUtils;
+using static PRINOLOR.xAP.Applications.Viewer.CompileUtils;
 
 namespace PRINOLOR.xAP.Applications.Viewer
 {

@@ -154,7 +154,8 @@ namespace SOLTEVEX.Utilities.Configuration
                 {
                     if (user_settings != null)
                         foreach (SettingElement element in user_settings.Settings)
-                             if (element.Name == setting.Name)
+                             // A blank saved value (an unset string is saved as whitespace) stays unset.
+                             if (element.Name == setting.Name && element.Value.ValueXml.InnerText.Trim().Length > 0)
                             {
                                     // do I have to do this...?
                                     value.SerializedValue = element.Value.ValueXml.InnerText;  // horay for serialized values
