@@ -18,7 +18,7 @@ namespace xAPViewer.Tests
 	/// settings), datagrams sent by the framework's own sender.
 	/// </summary>
 	[Collection("xAP port 3639")]
-	public class ViewerTests
+	public partial class ViewerTests
 	{
 		const int WAIT_MS = 20000;
 		const string LAMP = "xap-header\n{\nv=12\nhop=1\nuid=FF123401\nclass=xAPBSC.event\nsource=acme.lamp.lounge:dimmer\n}\noutput.state\n{\nstate=on\nlevel=50%\n}\n";
@@ -33,6 +33,7 @@ namespace xAPViewer.Tests
 		{
 			public MainForm Form;
 			readonly Thread m_thread;
+			Exception m_failure;
 
 			public Viewer(bool keep_view = false)
 			{
@@ -40,8 +41,9 @@ namespace xAPViewer.Tests
 				{
 					File.Delete(DATA_PATHS.VIEWS_CONFIG_FILE);
 				}
+				// Each run compiles the column scripts again, as a new process would.
+				ColumnClassManager.AssemblyCache.Clear();
 				MainForm[] earlier = Application.OpenForms.OfType<MainForm>().ToArray();
-				Exception failure = null;
 				m_thread = new Thread(() =>
 				{
 					try
@@ -51,7 +53,7 @@ namespace xAPViewer.Tests
 					}
 					catch (Exception ex)
 					{
-						failure = ex;
+						m_failure = ex;
 					}
 				});
 				m_thread.SetApartmentState(ApartmentState.STA);
@@ -59,7 +61,7 @@ namespace xAPViewer.Tests
 				DateTime end = DateTime.Now.AddMilliseconds(WAIT_MS);
 				while ((Form = Application.OpenForms.OfType<MainForm>().Except(earlier).FirstOrDefault()) == null || !Form.IsHandleCreated)
 				{
-					Assert.Null(failure);
+					Assert.Null(m_failure);
 					Assert.True(DateTime.Now < end);
 					Thread.Sleep(50);
 				}
@@ -67,7 +69,11 @@ namespace xAPViewer.Tests
 
 			public T Call<T>(Func<T> f)
 			{
-				return (T)Form.Invoke(f);
+				if (!Form.InvokeRequired) return f();
+				// Bounded: a UI thread that has ended would never answer.
+				IAsyncResult result = Form.BeginInvoke(f);
+				Assert.True(result.AsyncWaitHandle.WaitOne(WAIT_MS), "The viewer's UI thread did not answer: " + m_failure);
+				return (T)Form.EndInvoke(result);
 			}
 
 			public bool Until(Func<bool> condition)
@@ -108,16 +114,34 @@ namespace xAPViewer.Tests
 				Call(() => { Find(Menu.Items, menu_item).PerformClick(); return 0; });
 			}
 
+			/// <summary>
+			/// Clicks the menu item without waiting for it, then waits for the dialogs it opens to
+			/// be answered and for the click's handler to end.
+			/// </summary>
+			public void Answered(string menu_item, params System.Threading.Tasks.Task[] answers)
+			{
+				IAsyncResult click = Form.BeginInvoke(new Action(() => Find(Menu.Items, menu_item).PerformClick()));
+				Assert.True(System.Threading.Tasks.Task.WaitAll(answers, 2 * WAIT_MS));
+				Assert.True(click.AsyncWaitHandle.WaitOne(WAIT_MS));
+			}
+
 			static ToolStripItem Find(ToolStripItemCollection items, string name)
 			{
 				return items.OfType<ToolStripMenuItem>()
 					.Select(i => i.Name == name ? i : Find(i.DropDownItems, name)).FirstOrDefault(i => i != null);
 			}
 
+			/// <summary>
+			/// Closes the form as File > Exit does, then takes its handlers off Mono's
+			/// Application.Idle, which is shared by every UI thread of the process (a program run
+			/// ends its process there).
+			/// </summary>
 			public void Dispose()
 			{
-				Form.Invoke(new Action(Form.Close));
+				Form.BeginInvoke(new Action(Form.Close));
 				m_thread.Join(WAIT_MS);
+				Application.Idle -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), Form, "Application_Idle");
+				Application.Idle -= Form.EventsGrid.OnIdle;
 			}
 		}
 
@@ -216,11 +240,11 @@ namespace xAPViewer.Tests
 				Send(LAMP);
 				// The total counts on while paused, after the dropped rows would have been posted.
 				Assert.True(v.Until(() => v.Form.MessageTotalPanel.Text == "Total:  1"));
-				Assert.Equal(0, v.Call(() => v.Form.EventsGrid.Items.Count));
+				Assert.Equal(0, v.Call(() => v.Form.EventsGrid.Items.Cast<ListViewItem>().Count(i => i.Tag != null)));
 
 				v.Click("menuToolsStartListening");
 				Send(LAMP);
-				Assert.True(v.Until(() => v.Form.EventsGrid.Items.Count == 1));
+				Assert.True(v.Until(() => v.Form.EventsGrid.Items.Cast<ListViewItem>().Count(i => i.Tag != null) == 1));
 			}
 		}
 

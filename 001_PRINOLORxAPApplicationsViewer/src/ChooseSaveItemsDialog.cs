@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace PRINOLOR.xAP.Applications.Viewer
@@ -71,11 +72,12 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		}
 
 		/// <summary>
-		/// True when the grid shows fewer rows than the history holds.
+		/// True when the grid shows fewer rows than the history holds. Only rows holding a message
+		/// count: hub event rows (no Tag) are never in the history.
 		/// </summary>
 		private static bool IsViewNarrowed(IWorkerMainForm main_form)
 		{
-			return main_form.EventsGrid.Items.Count < main_form.EventsGrid.MessageHistory.Count;
+			return main_form.EventsGrid.Items.Cast<ListViewItem>().Count(i => i.Tag != null) < main_form.EventsGrid.MessageHistory.Count;
 		}
 	}
 }

@@ -235,6 +235,10 @@ namespace PRINOLOR.xAP.Applications.Viewer
 					// its index unchanged.
 					if (idropIndex>-1 && idragItemIndex>idropIndex) idragItemIndex++;
 					this.Items.RemoveAt(idragItemIndex);
+					// Mono keeps check marks per item object, so removing the original also
+					// cleared the mark of the moved entry (the same object); set it again.
+					CheckedListItem moved = (CheckedListItem)dobj.GetData(CheckedListItemFormat.Name);
+					if (idropIndex>-1) this.SetItemChecked(this.Items.IndexOf(moved.m_item), moved.Checked);
 				}
 				//restore the dragItemIndex to the currently selected item
 				this.idragItemIndex=this.SelectedIndex;

@@ -817,6 +817,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		public void Reset()
 		{
 			base.Reset();
+			// Mono keeps a removed node as SelectedNode, which would hide every later message.
+			SelectedNode = RootNode;
 			ResetFilters(RootNode);
 			OnNodeSettingFiltersChanged(RootNode);	/* caller may call this anyway, but will set selected node to a big lump which is slightly faster */
 		}

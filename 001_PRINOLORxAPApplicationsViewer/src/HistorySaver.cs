@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.Serialization;
 using MWA.Progress;
@@ -141,7 +142,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			// Count is taken before enumeration. The lock does not cover the grid's item
 			// collections, so the count and the items must stay in step for the file to read back
 			// correctly.
-			header.Count = this.MainForm.EventsGrid.SelectedItems.Count;
+			header.Count = this.MainForm.EventsGrid.SelectedItems.Cast<ListViewItem>().Count(i => i.Tag != null);
 			this.Formatter.Serialize(this.Stream, header);
 			int loop = 0;
 			foreach(ListViewItem item in this.MainForm.EventsGrid.SelectedItems)
@@ -150,7 +151,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		private void SaveCurrentViewEvents()
 		{
 			HistoryHeader header = new HistoryHeader();
-			header.Count = this.MainForm.EventsGrid.Items.Count;
+			header.Count = this.MainForm.EventsGrid.Items.Cast<ListViewItem>().Count(i => i.Tag != null);
 			this.Formatter.Serialize(this.Stream, header);		
 			int loop = 0;
 			foreach(ListViewItem item in this.MainForm.EventsGrid.Items)
@@ -158,8 +159,9 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		}
 		private void SaveListViewItem(int total, ListViewItem selected_event, ref int loop)
 		{
-			// Every list view item is expected to carry its xAPMessageNode in Tag. Any other Tag
-			// makes the cast throw and aborts the save.
+			// Message rows carry their xAPMessageNode in Tag. Hub event rows have no Tag and hold
+			// no message, so they are skipped (and left out of the header's count).
+			if( selected_event.Tag == null ) return;
 			xAPMessageNode tag = (xAPMessageNode)selected_event.Tag;
 			SaveEvent(total, tag, ref loop);
 		}

@@ -692,6 +692,15 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				this.SetBarPanelText(this.MessageBar, ex.Message);
 			}
 		}
+
+		/// <summary>
+		/// Process the hub's own heartbeat coming back ("Hub heartbeat" rows), queued to the UI
+		/// thread like the other hub events.
+		/// </summary>
+		private void HubHeartbeatReceived(object sender, xAPMessageEventArgs event_args)
+		{
+			EventsGrid.BeginInvoke(EventsGrid.HubHeartbeatReceivedDelg, new object[] { sender, event_args });
+		}
 		
 		private void SetBarPanelText(StatusBarPanel panel, string text)
 		{
@@ -1173,6 +1182,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 							+= new xAPHubListener.HubDisconnectionHandler(HubClientDisconnected);
 						listener.eventHubClientNotResponding
 							+= new xAPHubListener.HubClientNotRespondingHandler(HubClientNotResponding);
+						listener.eventHubHeartbeatReceived
+							+= new xAPListener.MessageReceivedHandler(HubHeartbeatReceived);
 					}
 				}
 				else
@@ -1202,6 +1213,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 							-= new xAPHubListener.HubDisconnectionHandler(HubClientDisconnected);
 						listener.eventHubClientNotResponding
 							-= new xAPHubListener.HubClientNotRespondingHandler(HubClientNotResponding);
+						listener.eventHubHeartbeatReceived
+							-= new xAPListener.MessageReceivedHandler(HubHeartbeatReceived);
 					}
 				}
 			}
@@ -1886,7 +1899,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				{
 					r.Select(start, startLen);
 					r.SelectedText = string.Empty;
-					r.Select(start, end-start+startLen-1);
+					r.Select(start, end-startLen-start);
 					r.SelectionColor = colour;
 					r.Select(end-startLen, endLen);
 					r.SelectedText = string.Empty;
@@ -2844,6 +2857,10 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			// menuHelpxAPAutomation
 			this.menuHelpxAPAutomation.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.xAPOnTheWebToolStripMenuItem,
+				new System.Windows.Forms.ToolStripMenuItem("xAP Framework on the Web", null, this.menuHelpxAPFramework_Activate, "menuHelpxAPFramework"),
+				new System.Windows.Forms.ToolStripMenuItem("Learn More about xAP", null, this.menuHelpLearnMore_Activate, "menuHelpLearnMore"),
+				new System.Windows.Forms.ToolStripMenuItem("xAP Mailing List", null, this.menuHelpAboutMailingList_Activate, "menuHelpAboutMailingList"),
+				new System.Windows.Forms.ToolStripMenuItem("Viewer Updates", null, this.menuHelpAppUpdates_Activate, "menuHelpAppUpdates"),
 				this.toolStripSeparator12,
 				this.menuHelpAbout});
 			this.menuHelpxAPAutomation.Name = "menuHelpxAPAutomation";
