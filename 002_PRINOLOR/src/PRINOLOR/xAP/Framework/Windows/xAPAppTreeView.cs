@@ -110,14 +110,7 @@ namespace PRINOLOR.xAP.Framework.Windows
                 parent = FindOrAddPathNode(parent, components, depth);
             }
 
-            TreeNode leaf = new TreeNode();
-            leaf.ImageIndex = leaf.SelectedImageIndex = IMAGE_PUMP;
-            DeviceTag tag = new DeviceTag(leaf, logical, device_uid, port);
-            leaf.Tag = tag;
-            leaf.Text = tag.BuildNodeName();
-            parent.Nodes.Add(leaf);
-            m_uid_finder.AddxAPplication(leaf);
-
+            TreeNode leaf = AddDeviceNode(parent, IMAGE_PUMP, logical, device_uid, port);
             if (ExpandNewDevicePath(leaf))
             {
                 leaf.EnsureVisible();
@@ -127,18 +120,27 @@ namespace PRINOLOR.xAP.Framework.Windows
 
         private TreeNode AddSubaddressNode(TreeNode leaf, xAPAddressBase source, xAPHeaderUID uid)
         {
-            TreeNode node = new TreeNode();
-            node.ImageIndex = node.SelectedImageIndex = IMAGE_SUBADDRESS;
-            DeviceTag tag = new DeviceTag(node, source, uid, xAPHeartbeat.UNKNOWN_PORT_NUMBER);
-            node.Tag = tag;
-            node.Text = tag.BuildNodeName();
-            leaf.Nodes.Add(node);
-            m_uid_finder.AddxAPplication(node);
-
+            TreeNode node = AddDeviceNode(leaf, IMAGE_SUBADDRESS, source, uid, xAPHeartbeat.UNKNOWN_PORT_NUMBER);
             if (ExpandNewHardwareSubaddressPath(node))
             {
                 node.EnsureVisible();
             }
+            return node;
+        }
+
+        /// <summary>
+        /// A new node under parent carrying the DeviceTag of the address, registered with the UID
+        /// finder.
+        /// </summary>
+        private TreeNode AddDeviceNode(TreeNode parent, int image, xAPAddressBase address, xAPHeaderUID uid, int port)
+        {
+            TreeNode node = new TreeNode();
+            node.ImageIndex = node.SelectedImageIndex = image;
+            DeviceTag tag = new DeviceTag(node, address, uid, port);
+            node.Tag = tag;
+            node.Text = tag.BuildNodeName();
+            parent.Nodes.Add(node);
+            m_uid_finder.AddxAPplication(node);
             return node;
         }
 

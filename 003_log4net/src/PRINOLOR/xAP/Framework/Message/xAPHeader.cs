@@ -35,7 +35,6 @@ namespace PRINOLOR.xAP.Framework.Message
 		public xAPHeader( xAPHeader rhs )
 			: base( rhs )
 		{
-			HeaderCompleteness = rhs.HeaderCompleteness;
 		}
 
 		public override xAPInfo.HEADER_TYPE GetHeaderType()

@@ -97,6 +97,7 @@ namespace PRINOLOR.xAP.Framework.Message
             // A constructor initializer runs before the body, so base(rhs) has already run by the
             // time this null check is reached.
             if ( rhs == null ) { throw new ArgumentNullException( "rhs" ); }
+            this.HeaderCompleteness = rhs.HeaderCompleteness;
         }
 
         /// <summary>

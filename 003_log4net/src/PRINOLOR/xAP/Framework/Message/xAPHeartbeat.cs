@@ -40,7 +40,6 @@ namespace PRINOLOR.xAP.Framework.Message
 		public xAPHeartbeat( xAPHeartbeat rhs )
 			: base( rhs )
 		{
-			HeaderCompleteness = rhs.HeaderCompleteness;
 		}
 
 		public override xAPInfo.HEADER_TYPE GetHeaderType()
