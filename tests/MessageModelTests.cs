@@ -12,7 +12,7 @@ namespace xAPViewer.Tests
 			"output.state\n{\nstate=on\nraw!0A1F\n}\n" +
 			"output.level\n{\nlevel=50\n}\n\n";
 
-		static xAPMessage Read( string text )
+		internal static xAPMessage Read( string text )
 		{
 			return new xAPMessageReader( new xAPRawMessage( text ) ).ReadMessage();
 		}

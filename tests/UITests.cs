@@ -22,14 +22,9 @@ namespace xAPViewer.Tests
 		const string TEMP = "xap-header\n{\nv=12\nhop=1\nuid=FF456701\nclass=xAPBSC.info\nsource=acme.sensor.hall:temp\n}\ninput.state\n{\nstate=on\n}\n";
 		static readonly IPEndPoint FROM = new IPEndPoint( IPAddress.Loopback, 52001 );
 
-		static xAPMessage Read( string text )
-		{
-			return new xAPMessageReader( new xAPRawMessage( text ) ).ReadMessage();
-		}
-
 		static xAPHeaderBase Header( string text )
 		{
-			return Read( text ).Header;
+			return MessageModelTests.Read( text ).Header;
 		}
 
 		[Fact]
@@ -160,16 +155,16 @@ namespace xAPViewer.Tests
 			{
 				EventsList list = new EventsList();
 				Assert.Equal( 7, list.SmallImageList.Images.IndexOfKey( "xap-hb.png" ) );
-				xAPMessage lamp = Read( LAMP );
+				xAPMessage lamp = MessageModelTests.Read( LAMP );
 				xAPEventsGridConfigOptions.FilterShowxAPMessages = true;
 				xAPEventsGridConfigOptions.FilterShowxAPHeartbeats = false;
 
 				list.MessageReceivedDelg( this, new xAPMessageEventArgs( lamp, FROM ) );
-				list.MessageReceivedDelg( this, new xAPMessageEventArgs( Read( LAMP_HB ), FROM ) );
+				list.MessageReceivedDelg( this, new xAPMessageEventArgs( MessageModelTests.Read( LAMP_HB ), FROM ) );
 				Assert.Same( lamp, ( (xAPMessageNode) list.Items.Cast<ListViewItem>().Single().Tag ).Message );
 
 				xAPEventsGridConfigOptions.FilterShowxAPHeartbeats = true;
-				list.MessageReceivedDelg( this, new xAPMessageEventArgs( Read( LAMP_HB ), FROM ) );
+				list.MessageReceivedDelg( this, new xAPMessageEventArgs( MessageModelTests.Read( LAMP_HB ), FROM ) );
 				Assert.Equal( 2, list.Items.Count );
 			}
 			finally
@@ -216,7 +211,7 @@ namespace xAPViewer.Tests
 			// Mono's ListView keeps a selection only once it has a window (made before the rows:
 			// making it builds the columns and clears the rows).
 			IntPtr window = list.Handle;
-			xAPMessage lamp = Read( LAMP ), temp = Read( TEMP );
+			xAPMessage lamp = MessageModelTests.Read( LAMP ), temp = MessageModelTests.Read( TEMP );
 			list.Items.Add( new ListViewItem( "lamp" ) { Tag = new xAPMessageNode( lamp, FROM ) } );
 			list.Items.Add( new ListViewItem( "temp" ) { Tag = new xAPMessageNode( temp, FROM ) } );
 			list.Items[1].Selected = true;
@@ -247,7 +242,7 @@ namespace xAPViewer.Tests
 				xAPMessageRateEventArgs rate = null;
 				calculator.MessageTotalUpdate += delegate( object sender, xAPMessageTotalEventArgs e ) { total = e.Count; };
 				calculator.MessageRateUpdate += delegate( object sender, xAPMessageRateEventArgs e ) { rate = e; };
-				xAPMessageEventArgs received = new xAPMessageEventArgs( Read( LAMP ), FROM );
+				xAPMessageEventArgs received = new xAPMessageEventArgs( MessageModelTests.Read( LAMP ), FROM );
 
 				calculator.MessageReceived( this, received );
 				calculator.UpdateMessageRate();
