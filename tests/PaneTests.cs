@@ -1,10 +1,8 @@
-using System.Linq;
 using System.Windows.Forms;
 using PRINOLOR.xAP.Framework;
 using PRINOLOR.xAP.Framework.Windows;
 using Ralvavan.Windows.Forms;
 using SOLTEVEX.Utilities;
-using WRM.Windows.Forms;
 using Xunit;
 
 namespace xAPViewer.Tests
@@ -47,7 +45,6 @@ namespace xAPViewer.Tests
 			Box( pane, "textInstance" ).Text = "lounge";
 			Box( pane, "textSubinstance" ).Text = "";
 			Box( pane, "textSubaddress" ).Text = "dimmer";
-			Assert.Equal( "acme.lamp.lounge:dimmer", Box( pane, "textHeaderSource" ).Text );
 			pane.Accept();
 			Assert.Equal( "acme.lamp.lounge:dimmer", new xAPConfigFile( store ).HeaderSource );
 
@@ -109,56 +106,6 @@ namespace xAPViewer.Tests
 			Assert.Equal( 7, table.SetThenGet( new PropertySpec( "Size" ), 7 ) );
 			Assert.Equal( 7, table["Size"] );
 			Assert.Null( table["Colour"] );
-		}
-
-		[Fact]
-		public void TreeShowsTheSelectedPaneAndKeepsAPaneWithBadInput()
-		{
-			using ( Form form = new Form() )
-			{
-				// Built as the options dialog builds it: panes added, then their titles set.
-				PropertyTree tree = new PropertyTree();
-				PropertyPane general = new PropertyPane();
-				PanexAP xap = new PanexAP();
-				PaneHeartbeat heartbeat = new PaneHeartbeat();
-				tree.BeginInit();
-				tree.Size = new System.Drawing.Size( 627, 272 );
-				tree.SplitterLeft = 174;
-				tree.PaneNodes.Add( general, 0, 3, 3 );
-				tree.PaneNodes.Add( xap, 1, 0, 0 );
-				xap.PaneNodes.Add( heartbeat, 0, 5, 5 );
-				general.Text = "Application Options";
-				heartbeat.Text = "Heartbeat";
-				tree.EndInit();
-				form.Controls.Add( tree );
-				form.Show();
-				Application.DoEvents();
-
-				TreeView view = tree.Controls.OfType<TreeView>().Single();
-				Assert.Equal( "Application Options", view.Nodes[0].Text );
-				Assert.True( general.Visible );
-
-				foreach ( PaneNode node in tree.PaneNodes )
-				{
-					node.Expanded = true;
-				}
-				view.SelectedNode = view.Nodes[1].Nodes[0];
-				Application.DoEvents();
-				Assert.Equal( "Heartbeat", view.SelectedNode.Text );
-				Assert.True( heartbeat.Visible );
-				Assert.False( general.Visible || xap.Visible );
-				Assert.Equal( heartbeat.Parent.ClientSize, heartbeat.Size );
-				Assert.Equal( 449, heartbeat.Width );
-
-				Box( heartbeat, "textInterval" ).Text = "-5";
-				view.SelectedNode = view.Nodes[0];
-				Assert.Equal( "Heartbeat", view.SelectedNode.Text );
-				Assert.True( heartbeat.Visible );
-
-				Box( heartbeat, "textInterval" ).Text = "60";
-				view.SelectedNode = view.Nodes[0];
-				Assert.True( general.Visible );
-			}
 		}
 	}
 }

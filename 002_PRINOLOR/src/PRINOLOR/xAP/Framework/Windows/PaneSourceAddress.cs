@@ -10,7 +10,7 @@ namespace PRINOLOR.xAP.Framework.Windows
 {
     /// <summary>
     /// The header source address, vendor.device.instance[.subinstance][:subaddress], one part per
-    /// box; the whole address is shown read-only below the parts.
+    /// box.
     /// </summary>
     public class PaneSourceAddress : UserPropertyPane
     {
@@ -28,7 +28,6 @@ namespace PRINOLOR.xAP.Framework.Windows
         private TextBox textInstance;
         private TextBox textSubinstance;
         private TextBox textSubaddress;
-        private TextBox textHeaderSource;
 
         public PaneSourceAddress()
         {
@@ -94,13 +93,9 @@ namespace PRINOLOR.xAP.Framework.Windows
             this.textInstance = this.AddBox("&Instance", "textInstance", 2);
             this.textSubinstance = this.AddBox("Su&binstance", "textSubinstance", 3);
             this.textSubaddress = this.AddBox("&Subaddress", "textSubaddress", 4);
-            this.textHeaderSource = this.AddBox("Source address", "textHeaderSource", 5);
-            this.textHeaderSource.ReadOnly = true;
-            this.textHeaderSource.Size = new Size(300, 20);
             foreach (TextBox part in this.Parts)
             {
                 part.Validating += new CancelEventHandler(this.textPart_Validating);
-                part.TextChanged += new EventHandler(this.textPart_TextChanged);
             }
             this.errorProvider1.ContainerControl = this;
             base.Name = "PaneSourceAddress";
@@ -186,11 +181,6 @@ namespace PRINOLOR.xAP.Framework.Windows
             string fault = this.PartFault(part);
             this.errorProvider1.SetError(part, (fault == null) ? string.Empty : fault);
             e.Cancel = (fault != null);
-        }
-
-        private void textPart_TextChanged(object sender, EventArgs e)
-        {
-            this.textHeaderSource.Text = this.SourceAddress;
         }
     }
 }

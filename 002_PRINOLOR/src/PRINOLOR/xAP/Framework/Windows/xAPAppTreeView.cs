@@ -12,7 +12,7 @@ namespace PRINOLOR.xAP.Framework.Windows
     /// apart by UID and port), with hardware subaddress nodes under it. Every node carries a
     /// DeviceTag; leaf instance and subaddress nodes are indexed by UID. Called on the UI thread.
     /// </summary>
-    public class xAPAppTreeView : TreeView, IAddressNodesFinder
+    public class xAPAppTreeView : TreeView
     {
         private const int IMAGE_ROOT = 0;
         private const int IMAGE_VENDOR = 1;
@@ -183,37 +183,6 @@ namespace PRINOLOR.xAP.Framework.Windows
         public TreeNode FindxAPplication(xAPAddressBase address, xAPHeaderUID uid, int port)
         {
             return m_uid_finder.FindxAPplication(address, uid, port);
-        }
-
-        public TreeNode FindVendorNode(xAPAddressBase address)
-        {
-            string[] components = address.LogicalName.Split(xAPAddressBase.COMPONENT_SEP);
-            return FindPathNode(m_root_node, components[0]);
-        }
-
-        public TreeNode FindDeviceNode(xAPAddressBase address)
-        {
-            TreeNode vendor = FindVendorNode(address);
-            if (vendor == null)
-            {
-                return null;
-            }
-            string[] components = address.LogicalName.Split(xAPAddressBase.COMPONENT_SEP);
-            return FindPathNode(vendor, components[0] + xAPAddressBase.COMPONENT_SEP + components[1]);
-        }
-
-        public TreeNode FindSubaddressNode(TreeNode leaf_instance_node, xAPAddressBase address, xAPHeaderUID hw_subaddress_uid)
-        {
-            foreach (TreeNode child in leaf_instance_node.Nodes)
-            {
-                DeviceTag tag = child.Tag as DeviceTag;
-                if (tag != null && tag.UID != null && tag.UID.CompareTo(hw_subaddress_uid) == 0
-                    && tag.Address.CompareTo(address) == 0)
-                {
-                    return child;
-                }
-            }
-            return null;
         }
 
         /// <summary>
