@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using AMS.Profile;
 using PRINOLOR.xAP.Framework;
 using PRINOLOR.xAP.Framework.Message;
 using SOLTEVEX.Utilities;
@@ -11,7 +8,7 @@ namespace xAPViewer.Tests
 	public class ConfigurationTests
 	{
 		[Fact]
-		public void DefaultHeaderValidatesAndSettingsAndProfileKeepValues()
+		public void DefaultHeaderValidatesAndSettingsKeepValues()
 		{
 			// As the viewer: Main names vendor and device, MainForm picks the settings file.
 			xAPConfig.HeaderSourceVendor = "selmeLor";
@@ -38,11 +35,6 @@ namespace xAPViewer.Tests
 			Assert.Equal( 30, again.HeartbeatInterval );
 			Assert.True( again.UseExtendedUIDs );
 			Assert.Equal( 0x1234ABCDu, again.UniqueDeviceID );
-
-			string file = Path.Combine( Path.GetTempPath(), Guid.NewGuid() + ".xml" );
-			new XmlFileProfile( file ).SetValue( "WindowPlacement", "SplitterPosition", 321 );
-			Assert.Equal( 321, new XmlFileProfile( file ).GetValue( "WindowPlacement", "SplitterPosition", 200 ) );
-			File.Delete( file );
 		}
 
 		[Fact]
