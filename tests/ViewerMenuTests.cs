@@ -159,6 +159,19 @@ namespace xAPViewer.Tests
 				}));
 				Assert.Equal(new[] { "Message", "Timestamp", "Class", "Source", "BSC Level", "Body Types" },
 					v.Call(() => v.Form.EventsGrid.Columns.Cast<ColumnHeader>().Select(c => c.Text).ToArray()));
+
+				// With every column unchecked, the messages kept give no rows and the rebuild goes on
+				// to the entries after them.
+				Send(LAMP);
+				Send("not an xAP payload");
+				Assert.True(v.Until(() => v.Form.EventsGrid.MessageHistory.Count == 2));
+				v.Answered("menuToolsColumnSelector", Answer(f => f is ColumnSelector, "OK", f =>
+				{
+					CheckedListBox list = All(f).OfType<CheckedListBox>().Single();
+					for (int i = 0; i < list.Items.Count; i++) list.SetItemChecked(i, false);
+				}));
+				Assert.Equal(0, v.Call(() => v.Form.EventsGrid.Columns.Count));
+				Assert.Equal(new[] { "Unrecognised message" }, v.Call(() => v.Form.EventsGrid.Items.Cast<ListViewItem>().Select(i => i.Text).Where(t => t != "Hub heartbeat").ToArray()));
 			}
 		}
 
@@ -182,7 +195,9 @@ namespace xAPViewer.Tests
 					Assert.Equal("selmeLor.Viewer.bench 30", v.Call(() => v.Form.Listener.Heartbeat.RawSource + " " + v.Form.Listener.Heartbeat.Interval));
 
 					string said = null;
-					v.Answered("menuToolsOptions", options("bench", "0"), Answer(f => f.GetType().Name == "MessageBoxForm", "OK", f => said = Said(f)));
+					// The refused input keeps the dialog open until it is cancelled.
+					v.Answered("menuToolsOptions", options("bench", "0"), Answer(f => f.GetType().Name == "MessageBoxForm", "OK", f => said = Said(f))
+						.ContinueWith(box => { box.Wait(); Answer(f => f is ToolsOptions, "Cancel").Wait(); }));
 					Assert.Contains("heartbeat interval must be", said);
 					Assert.Equal(30, v.Call(() => v.Form.Listener.Heartbeat.Interval));
 				}

@@ -8,6 +8,7 @@ using PRINOLOR.xAP.Applications.Viewer;
 using PRINOLOR.xAP.Framework;
 using PRINOLOR.xAP.Framework.Message;
 using PRINOLOR.xAP.Framework.Transport;
+using PRINOLOR.xAP.Framework.Windows;
 using Xunit;
 
 namespace xAPViewer.Tests
@@ -260,6 +261,81 @@ namespace xAPViewer.Tests
 				Assert.Equal(new[] { "Message", "Timestamp", "Source", "Class", "BSC State", "BSC Level" },
 					v.Call(() => v.Form.EventsGrid.Columns.Cast<ColumnHeader>().Select(c => c.Text).ToArray()));
 				Assert.Equal(333, v.Call(() => v.Form.EventsGrid.Columns[2].Width));
+			}
+
+			// A saved column whose type is no longer registered is dropped: the cells stay under
+			// their headers.
+			EventsListSettings view = new EventsListSettings();
+			foreach (string column in new[] { "Message", "Gone", "Source" })
+				view.Columns.Add(new ColumnSettings(column, 50, column, HorizontalAlignment.Left));
+			using (Stream file = File.Create(DATA_PATHS.VIEWS_CONFIG_FILE))
+				new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, view);
+			using (Viewer v = new Viewer(true).Started())
+			{
+				Send(LAMP);
+				Func<ListViewItem> lamp = () => v.Form.EventsGrid.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Tag != null);
+				Assert.True(v.Until(() => lamp() != null));
+				Assert.Equal(new[] { "xap-header", "acme.lamp.lounge:dimmer" },
+					v.Call(() => lamp().SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text).ToArray()));
+			}
+		}
+
+		[Fact]
+		public void AtTheHistoryLimitTheOldestRowGoesWithTheHubRowsAboveIt()
+		{
+			int max = xAPEventsGridConfigOptions.MaximumMessagesToKeep;
+			bool unlimited = xAPEventsGridConfigOptions.UnlimitedMessagesToKeep;
+			using (Viewer v = new Viewer().Started())
+			{
+				try
+				{
+					xAPEventsGridConfigOptions.MaximumMessagesToKeep = 2;
+					xAPEventsGridConfigOptions.UnlimitedMessagesToKeep = false;
+					Send(v.Call(() => v.Form.Listener.Heartbeat.ToString()));
+					Assert.True(v.Until(() => Sources(v).Contains("Hub heartbeat")));
+					Send(LAMP);
+					Send(HALL);
+					Send(LAMP);
+					// The hub's own heartbeats may echo at any time; they are rows only.
+					Assert.True(v.Until(() => Sources(v).Where(s => s != "Hub heartbeat").SequenceEqual(new[] { "other.sensor.hall", "acme.lamp.lounge:dimmer" })));
+				}
+				finally
+				{
+					xAPEventsGridConfigOptions.MaximumMessagesToKeep = max;
+					xAPEventsGridConfigOptions.UnlimitedMessagesToKeep = unlimited;
+				}
+			}
+		}
+
+		[Fact]
+		public void AListenerThatCannotStartShowsItsErrorWhileTheWindowAnswers()
+		{
+			string mode = selmeLor.Properties.Settings.Default.HubMode;
+			// The port is taken, and the settings ask for the hub.
+			using (xAPListenerWithHeartbeat hub = xAPListenerPortDetector.CreateConfiguredListener())
+			{
+				selmeLor.Properties.Settings.Default["HubMode"] = "HUB";
+				try
+				{
+					using (Viewer v = new Viewer())
+					{
+						string text;
+						do
+						{
+							DateTime asked = DateTime.Now;
+							text = v.Call(() => v.Form.MessageBar.Text);
+							Assert.True(DateTime.Now - asked < TimeSpan.FromSeconds(5), "The window did not answer while starting");
+						}
+						while (!text.Contains("in use"));
+						// Start-up ends with the menus enabled and no listener.
+						Assert.True(v.Until(() => v.Menu.Enabled && v.Form.MessageBar.Text == ""));
+						Assert.Equal(ViewerState.Starting, v.Call(() => v.Form.ListenerState));
+					}
+				}
+				finally
+				{
+					selmeLor.Properties.Settings.Default["HubMode"] = mode;
+				}
 			}
 		}
 	}

@@ -96,8 +96,9 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			// The marker is drawn straight onto the window rather than in OnPaint, so any repaint
 			// of the list wipes it out. It is erased by drawing the same line again in BackColor
 			// at ilastLine.
-			Graphics g = Graphics.FromHwnd(this.Handle);
-			g.DrawLine(new Pen(color), rectangle.X, ilastLine, rectangle.Width, ilastLine);
+			using (Graphics g = Graphics.FromHwnd(this.Handle))
+			using (Pen pen = new Pen(color))
+				g.DrawLine(pen, rectangle.X, ilastLine, rectangle.Width, ilastLine);
 		}
 		#region Events and Delegates
 
@@ -172,14 +173,14 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				Point loc = this.PointToClient(new Point(e.X, e.Y));
 				int index = this.IndexFromPoint(loc );
 				bool bLastLine=false;
-				// Below the last item, or over an empty list, the marker goes under the last
-				// item's bottom edge. With no items the index becomes -1.
+				// Below the last item the marker goes under the last item's bottom edge. Over an
+				// empty list the index becomes -1 and the marker goes along the top.
 				if (index < 0 || index >= this.Items.Count) {
 					index = this.Items.Count -1;
 					bLastLine = true;
 				}
 				// Find the area of that item
-				Rectangle rect = this.GetItemRectangle(index);
+				Rectangle rect = index < 0 ? new Rectangle(0, 0, this.ClientSize.Width, 0) : this.GetItemRectangle(index);
 				// If a marker is already visible, remove it
 				if (ilastLine > -1) {
 					// Erases the old marker at the old ilastLine. Only the X and Width of the
@@ -243,12 +244,6 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				//restore the dragItemIndex to the currently selected item
 				this.idragItemIndex=this.SelectedIndex;
 			} 
-			else 
-			{ // Otherwise just check to see when it leaves the client area
-				// base.OnMouseMove has already run at the top of this method, so on this path it
-				// runs a second time.
-				base.OnMouseMove(e);
-			}
 		}
 
 		/// <summary>
@@ -291,7 +286,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			if (ilastLine > -1) 
 			{
 				//Get the drop position rectangle
-				Rectangle rect = this.GetItemRectangle(0);
+				Rectangle rect = this.Items.Count > 0 ? this.GetItemRectangle(0) : this.ClientRectangle;
 				//Remove the drop position marker
 				DrawPositionMarker(BackColor, ref rect);
 			}

@@ -181,6 +181,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
                         create_file = true;
                         code_file = new System.IO.FileInfo(save.FileName);
                     }
+                    save.Dispose();
                 }
             }
             else

@@ -342,7 +342,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			{
 				return HasExpired(node);
 			}
-			else if (Nodes.Count == 0)
+			else if (node.Nodes.Count == 0)
 			{
 				return false;
 			}
@@ -864,13 +864,15 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			}
 		}
 
-		public void Dispose()
+		protected override void Dispose(bool disposing)
 		{
-			if (null != m_check_devices_timer)
+			if (disposing && null != m_check_devices_timer)
 			{
 				m_check_devices_timer.Stop();
+				m_check_devices_timer.Dispose();
 				m_check_devices_timer = null;
 			}
+			base.Dispose(disposing);
 		}
 
 		/* does the message source and, if relevant its port match those for the specified node? */

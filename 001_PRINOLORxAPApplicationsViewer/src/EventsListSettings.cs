@@ -53,9 +53,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 
         public void RemoveColumnsMatching(ColumnSettings to_remove)
         {
-            // The loop stops before index 0, so the first column is never removed even when it
-            // matches. Walking backwards keeps the remaining indices valid after each RemoveAt.
-            for( int column = Columns.Count - 1; column > 0; column-- )
+            // Walking backwards keeps the remaining indices valid after each RemoveAt.
+            for( int column = Columns.Count - 1; column >= 0; column-- )
             {
                 ColumnSettings column_set = Columns[column];
 
@@ -88,6 +87,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
             AddColumnNamed("BSC State", list, grfx);
             AddColumnNamed("BSC Level", list, grfx);
             AddColumnNamed("Body Types", list, grfx);
+            grfx.Dispose();
         }
 
         /// <summary>
@@ -126,7 +126,9 @@ namespace PRINOLOR.xAP.Applications.Viewer
                 // even if clearing throws.
                 list.BeginUpdate();
 
-                foreach (ColumnSettings col_set in Columns)
+                // A copy is walked, because a setting whose column type is no longer registered
+                // gets no header and is dropped, so that item cells stay under their headers.
+                foreach (ColumnSettings col_set in Columns.ToArray())
                 {
                     // Each column has its own try so that one failing provider only shows an error
                     // and the remaining columns are still created.
@@ -154,6 +156,10 @@ namespace PRINOLOR.xAP.Applications.Viewer
                                 ColumnClassManager.DataProviderDictionary.Add(column_type.ToString(), new_data_provider);
                                 col_set.Provider = new_data_provider;
                             }
+                        }
+                        else
+                        {
+                            Columns.Remove(col_set);
                         }
 
                     }

@@ -207,7 +207,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
             if (pass_filter)
             {
                 ListViewItem item = this.CreateListItem(tag);
-                this.AddNewItemToList(item);
+                if (item != null)
+                    this.AddNewItemToList(item);
             }
             // A message that fails the filters is still kept when KeepAllMessages is set, so a
             // later refilter can bring it back into view.
@@ -416,12 +417,15 @@ namespace PRINOLOR.xAP.Applications.Viewer
         }
 
         /// <summary>
-        /// Removes the oldest history entry. The top list row is removed with it only when that row
+        /// Removes the oldest history entry. Hub event rows at the top hold no node and are older
+        /// than it, so they go first. The top list row is then removed with it only when that row
         /// holds the same node object, because filtering can leave the first row belonging to a
         /// later message.
         /// </summary>
         void DequeueMessageAndRemoveFromView()
         {
+            while (this.Items.Count > 0 && this.Items[0].Tag == null)
+                this.Items.RemoveAt(0);
             if (this.Items.Count > 0)
             {
                 // Verify that the first item in the view is also the first item in the queue.
@@ -482,7 +486,9 @@ namespace PRINOLOR.xAP.Applications.Viewer
                         // re-added, whatever the filters say.
                         if (tag.IsMessage && (DevicesFilter(tag.Message) && ClassFilter(tag.Message) && NotClassFilter(tag.Message)))
                         {
-                            Items.Add(CreateListItem(tag));
+                            ListViewItem item = this.CreateListItem(tag);
+                            if (item != null)
+                                Items.Add(item);
                         }
                         if (tag.IsMessage == false)
                         {
@@ -652,7 +658,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
                     foreach (ListViewItem item in this.SelectedItems)
                     {
                         xAPMessageNode node = (xAPMessageNode)item.Tag;
-                        MessageHistory.ToggleFlag(node);
+                        if (node != null)
+                            MessageHistory.ToggleFlag(node);
                     }
                 }
             }
@@ -675,7 +682,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
                     foreach (ListViewItem item in this.SelectedItems)
                     {
                         xAPMessageNode node = (xAPMessageNode)item.Tag;
-                        MessageHistory.FlagEvent(node, flagged);
+                        if (node != null)
+                            MessageHistory.FlagEvent(node, flagged);
                     }
                 }
             }
@@ -698,9 +706,11 @@ namespace PRINOLOR.xAP.Applications.Viewer
             {
                 foreach (ListViewItem item in this.SelectedItems)
                 {
-                    // Every selected row must carry a message node as its Tag. Hub event rows have
-                    // none, and the cast of a null Tag would then fail on node.Flagged.
+                    // Hub event rows carry no message node as their Tag and cannot be flagged,
+                    // so they are left out.
                     xAPMessageNode node = (xAPMessageNode)item.Tag;
+                    if (node == null)
+                        continue;
                     if (node.Flagged)
                     {
                         // Once the result is SOME_FLAGGED it never changes back, because neither

@@ -32,10 +32,11 @@ namespace PRINOLOR.xAP.Applications.Viewer
 
 			if (version != null)
 			{
+				// One byte each, so a part above 255 cannot spill into the part above it.
 				m_viewer_version = version.Major << 24;
-				m_viewer_version |= version.Minor << 16;
-				m_viewer_version |= version.Build << 8;
-				m_viewer_version |= version.Revision;
+				m_viewer_version |= (version.Minor & 0xFF) << 16;
+				m_viewer_version |= (version.Build & 0xFF) << 8;
+				m_viewer_version |= version.Revision & 0xFF;
 			}
 			else
 			{

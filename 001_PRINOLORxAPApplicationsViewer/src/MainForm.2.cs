@@ -893,6 +893,11 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				
 
 				EndInvoke(ar);
+
+				// A listener that failed to start has left its error in the status bar; give the
+				// user some time to read it before the bar is cleared below.
+				if (ListenerState != ViewerState.Started)
+					Thread.Sleep(10000);
 			}
 			catch (Exception ex)
 			{
@@ -1066,10 +1071,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			}
 			catch (SocketException ex)
 			{
+				// StartupManager leaves the message on screen for a while, off the UI thread.
 				SetBarPanelText(MessageBar, ex.Message);
-
-				// Give the user some time to read the error message
-				Thread.Sleep(10000);
 
 				var log_level = SOLTEVEX.Utilities.selmeLorLogger.Level.Error;
 				selmeLorLogger.Log(log_level, ex.Message, "StartxAPListener exception");
@@ -1080,8 +1083,6 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			catch (Exception ex)
 			{
 				SetBarPanelText(MessageBar, ex.Message);
-				// Give the user some time to read the error message
-				Thread.Sleep(10000);
 
 				var log_level = SOLTEVEX.Utilities.selmeLorLogger.Level.Error;
 				selmeLorLogger.Log(log_level, ex.Message, "StartxAPListener exception");

@@ -44,6 +44,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
                 {
                     HistoryHeader header = null;
                     IFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new HistoryBinder();
 
                     f = File.OpenRead(this.MainForm.LoadHistoryDialog.FileName);
                     header = (HistoryHeader)formatter.Deserialize(f);
@@ -94,6 +95,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
             {
                 HistoryHeader header = null;
                 IFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new HistoryBinder();
+                int loaded = 0;
 
                 load_temp = state as LoadSaveHistoryState;
 
@@ -110,6 +113,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
                         {
                             xAPMessageNode tag = (xAPMessageNode)formatter.Deserialize(f);
                             LoadMessageData(tag);
+                            loaded++;
                             Thread.Sleep(5);
                         }
                         catch (System.Runtime.Serialization.SerializationException) // We got bad data, but just ignore it and keep going
@@ -117,7 +121,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
                         }
                     }
 
-                    final_status = String.Format("Loaded {0} messages from file.", header.Count);
+                    final_status = String.Format("Loaded {0} messages from file.", loaded);
                 }
             }
             catch (Exception ex)
@@ -154,6 +158,37 @@ namespace PRINOLOR.xAP.Applications.Viewer
 
                 this.MainForm.MessageReceived(this, args);
             }
+        }
+    }
+
+    /// <summary>
+    /// Lets a message history file bring back only the types that a saved history holds: those of
+    /// the viewer's own assemblies and the few framework types inside them. Any other type in the
+    /// file stops the read with a SerializationException.
+    /// </summary>
+    internal class HistoryBinder : SerializationBinder
+    {
+        private static readonly string[] FRAMEWORK_TYPES = { "System.Collections.DictionaryEntry",
+            "System.Collections.Specialized.OrderedDictionary", "System.OrdinalComparer", "System.Net.IPAddress", "System.Net.IPEndPoint" };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsHistoryType(type))
+            {
+                throw new SerializationException("The file holds a type that is not part of a message history: " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsHistoryType(Type type)
+        {
+            if (type.IsGenericType)
+            {
+                return type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>) && IsHistoryType(type.GetGenericArguments()[0]);
+            }
+            return type.Assembly == typeof(HistoryHeader).Assembly || type.Assembly == typeof(xAPMessageNode).Assembly
+                || type.Assembly == typeof(xAPMessage).Assembly || Array.IndexOf(FRAMEWORK_TYPES, type.FullName) >= 0;
         }
     }
 }

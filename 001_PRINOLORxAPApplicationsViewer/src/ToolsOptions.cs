@@ -85,12 +85,14 @@ namespace PRINOLOR.xAP.Applications.Viewer
                 this.ppPaneUID.Accept();
                 this.ppPanexAPHeartbeat.Accept();
 
-                this.Close();
+                // Closes the modal dialog with OK; the button itself sets no result, so a failure
+                // above keeps the dialog open.
+                this.DialogResult = System.Windows.Forms.DialogResult.OK;
             }
             catch (System.Exception ex)
             {
                 // The exception text is shown with the application title as the caption, and
-                // this.Close() below is skipped.
+                // the dialog stays open.
                 System.Windows.Forms.MessageBox.Show(this, ex.Message, PRINOLOR.xAP.Framework.xAPSettings.AppAssemblyTitle);
             }
             finally
@@ -440,7 +442,6 @@ namespace PRINOLOR.xAP.Applications.Viewer
             // 
             // buttonOK
             //
-            this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonOK.Location = new System.Drawing.Point(480, 288);
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(75, 23);
