@@ -134,6 +134,48 @@ namespace xAPViewer.Tests
 		}
 
 		[Fact]
+		public void MessagesThatDifferDoNotCompareEqual()
+		{
+			xAPMessage msg = Read( WIRE );
+
+			Assert.True( msg.Header.CompareTo( Read( WIRE.Replace( "target=acme.lamp.*:>\n", "" ) ).Header ) > 0 );
+			Assert.NotEqual( 0, msg.Body.CompareTo( Read( WIRE.Replace( "state=on", "state=off" ) ).Body ) );
+		}
+
+		[Fact]
+		public void FailedValueChecksStayFailed()
+		{
+			xAPBinaryValue odd = Read( WIRE.Replace( "raw!0A1F", "raw!0A1" ) ).Body["output.state"].GetBinary( "raw" );
+			Assert.False( odd.IsValid( null ) );
+			Assert.False( odd.IsValid() );
+
+			xAPSeekPosition seek = new xAPSeekPosition();
+			seek.Value = "5x:00";
+			Assert.False( seek.IsValid( new ReasonForFailureProbe() ) );
+			Assert.False( seek.IsValid() );
+
+			xAPIndexPosition index = new xAPIndexPosition();
+			index.Value = "+x";
+			Assert.False( index.IsValid( new ReasonForFailureProbe() ) );
+			Assert.False( index.IsValid() );
+		}
+
+		[Fact]
+		public void PositionsReadBackTheirParts()
+		{
+			xAPIndexPosition back = new xAPIndexPosition( -3 );
+			Assert.Equal( "-3", back.Value );
+			Assert.Equal( 3, back.Index );
+			Assert.True( back.IsValid() );
+
+			xAPSeekPosition seek = new xAPSeekPosition( "+90" );
+			Assert.Equal( 1, seek.Minutes );
+			Assert.Equal( 30, seek.Seconds );
+			seek.Minutes = 2;
+			Assert.Equal( "+02:30", seek.Value );
+		}
+
+		[Fact]
 		public void MessageBuiltInCodeRendersItsOwnWireText()
 		{
 			xAPMessage msg = new xAPMessage();

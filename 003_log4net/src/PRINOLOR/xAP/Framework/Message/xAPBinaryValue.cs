@@ -127,7 +127,7 @@ namespace PRINOLOR.xAP.Framework.Message
 					reason.SetReason( "A binary field must contain an even number of hex digits." );
 			}
 
-			IsValidated = true;
+			IsValidated = valid;
 
 			return valid;
 		}

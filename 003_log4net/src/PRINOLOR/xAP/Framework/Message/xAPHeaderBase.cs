@@ -270,7 +270,7 @@ namespace PRINOLOR.xAP.Framework.Message
         /// </summary>
         public string RawTarget
         {
-            get { return Get( xAPInfo.HEADER_KEYWORD_TYPE.TARGET ).Value; }
+            get { return Contains( xAPInfo.HEADER_KEYWORD_TYPE.TARGET ) ? Get( xAPInfo.HEADER_KEYWORD_TYPE.TARGET ).Value : null; }
             set
             {
                 xAPTargetAddress t = new xAPTargetAddress( value );
@@ -793,7 +793,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
                     // The values are compared as text, ignoring case, so "ABC" and "abc" are
                     // equal.
-                    key_compare = string.Compare( rhs_val.Value, rhs.Get( key ).Value, true );
+                    key_compare = string.Compare( rhs_val.Value, rhs.Contains( key ) ? rhs.Get( key ).Value : null, true );
                     if ( key_compare != 0 )
                     {
                         return key_compare;

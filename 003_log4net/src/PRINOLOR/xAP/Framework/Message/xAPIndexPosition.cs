@@ -310,8 +310,9 @@ namespace PRINOLOR.xAP.Framework.Message
 		{
 			if(relative != RELATIVE_POSITION.ABSOLUTE)
 			{
-				// For example, POSITIVE with 25 gives "+25", and ABSOLUTE with 25 gives "25".
-				Value = string.Format("{0}{1}", RelativePositionCharacter(relative), percentage.ToString()) ;
+				// For example, POSITIVE with 25 gives "+25", NEGATIVE with -25 gives "-25", and
+				// ABSOLUTE with 25 gives "25".
+				Value = string.Format("{0}{1}", RelativePositionCharacter(relative), Math.Abs(percentage).ToString()) ;
 			}
 			else
 			{
@@ -363,6 +364,7 @@ namespace PRINOLOR.xAP.Framework.Message
 					reason.SetReason(ex) ;
 				}
 
+				IsValidated = false ;
 				return false ;
 			}
 			// Conforms to xAP grammar

@@ -1384,6 +1384,10 @@ namespace PRINOLOR.xAP.Framework.Message
 							}
 
 							result = obj_value.CompareTo ( that_value );
+							if ( result != 0 )
+							{
+								break;
+							}
 						}
 					}
 				}
@@ -1401,9 +1405,9 @@ namespace PRINOLOR.xAP.Framework.Message
 			else if ( obj is string )
 			{
 				string name = (string) obj;
-				// The argument string is the first operand here and letter case matters. A
-				// positive result means the string sorts after this block's full name.
-				result = String.Compare ( name, this.Name.Value, false /* Do NOT ignore case */ );
+				// This block's full name is the first operand, as in the other branches, and letter
+				// case matters. A positive result means this block sorts after the string.
+				result = String.Compare ( this.Name.Value, name, false /* Do NOT ignore case */ );
 			}
 			else
 			{

@@ -518,16 +518,15 @@ namespace PRINOLOR.xAP.Framework.Message
 		/// <summary>
 		/// First alternative is the extended form: N, D and S are each one or more pairs of hex
 		/// digits, for example "FF.12345678:0001". Second alternative is the legacy form, exactly 8
-		/// hex digits split 2/4/2, for example "FF123400". Letters must be upper case. The commas
-		/// inside the extended character classes also match a literal comma.
+		/// hex digits split 2/4/2, for example "FF123400". Letters must be upper case.
 		/// </summary>
 		public static readonly System.Text.RegularExpressions.Regex UIDValueRegex = new System.Text.RegularExpressions.Regex(
-			@"^((?<N>([0-9,A-F]{2}){1,})\.(?<D>([0-9,A-F]{2}){1,}):(?<S>([0-9,A-F]{2}){1,}))$|^((?<N>[0-9A-F]{2})(?<D>[0-9A-F]{4})(?<S>[0-9A-F]{2}))$",
+			@"^((?<N>([0-9A-F]{2}){1,})\.(?<D>([0-9A-F]{2}){1,}):(?<S>([0-9A-F]{2}){1,}))$|^((?<N>[0-9A-F]{2})(?<D>[0-9A-F]{4})(?<S>[0-9A-F]{2}))$",
 			System.Text.RegularExpressions.RegexOptions.Compiled |
 			System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
 
 		public static readonly System.Text.RegularExpressions.Regex UIDComponentValueRegex = new System.Text.RegularExpressions.Regex(
-			@"^([0-9,A-F]{2}){1,}$",
+			@"^([0-9A-F]{2}){1,}$",
 			System.Text.RegularExpressions.RegexOptions.Compiled |
 			System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
 
@@ -767,9 +766,9 @@ namespace PRINOLOR.xAP.Framework.Message
 
 			set
 			{
-				// The template, formatter and format flag are replaced before the regex check. An
-				// invalid value therefore throws after those fields have changed, while the
-				// components and base value stay as they were.
+				// An invalid value throws before the template, formatter and format flag change, so
+				// they stay consistent with the components and base value.
+				ValidateUIDValue(value);
 				m_template = TemplateFromValue(value);
 				m_formatter = new UIDFormatter(m_template);
 				m_isOldFormat = IsOldFormatUID(value);
@@ -1126,9 +1125,8 @@ namespace PRINOLOR.xAP.Framework.Message
 			else if(obj is string)
 			{
 				string to = (string)obj;
-				// The comparison is made from the string's side, which inverts the usual sign, and
-				// it uses culture-sensitive string comparison.
-				return to.CompareTo(Value);
+				// This uses culture-sensitive string comparison.
+				return Value.CompareTo(to);
 			}
 			else
 			{

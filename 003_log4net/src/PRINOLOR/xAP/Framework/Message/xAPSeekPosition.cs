@@ -216,7 +216,7 @@ namespace PRINOLOR.xAP.Framework.Message
 				// Minutes only - no seconds field
 				if (index < 2)
 				{
-					seconds = RawSeconds;
+					seconds = RawSeconds % 60;
 				}
 				else
 				{
@@ -354,6 +354,7 @@ namespace PRINOLOR.xAP.Framework.Message
 				{
 					reason.SetReason(ex);
 				}
+				IsValidated = false;
 				return false;
 			}
 			return true;
