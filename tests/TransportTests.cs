@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using PRINOLOR.xAP.Framework.Message;
 using PRINOLOR.xAP.Framework.Transport;
 using Xunit;
@@ -186,6 +187,28 @@ namespace xAPViewer.Tests
                 Assert.Equal(0, hub.ClientsConnected);
                 Assert.False(messages.Any(e => e.Message.IsHeartbeat()));
             }
+        }
+
+        [Fact]
+        public void PumpTakesANewHeartbeatAfterASendFails()
+        {
+            xAPHeartbeatPump pump = new xAPHeartbeatPump();
+            xAPSender sender = xAPSender.ApplicationSender;
+            sender.DestinationPort = 0;    // no datagram goes to port 0, so the send fails
+            try
+            {
+                pump.Start();
+                Assert.True(SpinWait.SpinUntil(() => pump.HasStopped, 5000));
+            }
+            finally
+            {
+                sender.DestinationPort = xAPInfo.XAP_IANA_PORT;
+            }
+
+            xAPHeartbeat heartbeat = pump.Heartbeat;
+            heartbeat.Interval = 30;
+            Assert.True(Task.Run(() => pump.Heartbeat = heartbeat).Wait(5000));
+            Assert.Equal(TimeSpan.FromSeconds(30), pump.Interval);
         }
     }
 }

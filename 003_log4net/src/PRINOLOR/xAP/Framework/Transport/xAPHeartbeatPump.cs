@@ -245,13 +245,16 @@ namespace PRINOLOR.xAP.Framework.Transport
 				do
 				{
 					// Blocks here while suspended; Suspend therefore takes effect only before the
-					// next send, never partway through one.
-					m_signal_run.WaitOne();
+					// next send, never partway through one. An abort while suspended ends the loop.
+					if ( WaitHandle.WaitAny( new WaitHandle[] { m_signal_run, m_signal_abort } ) == 1 )
+					{
+						break;
+					}
 					m_hbLock.AcquireReaderLock( Timeout.Infinite );
 
 					m_pumped.Set();
 					// The read lock stays held across the send so the header and interval cannot
-					// change mid-send. If Send throws, the loop ends with that lock still held.
+					// change mid-send. If Send throws, the catch below releases it.
 					m_sender.Send( m_heartbeat_message );
 	 
 					m_hbLock.ReleaseReaderLock();
@@ -262,6 +265,10 @@ namespace PRINOLOR.xAP.Framework.Transport
 				// The pump does not restart after a failure; the exception is only stored and
 				// logged.
 				m_pumpException = pumpException;
+				if ( m_hbLock.IsReaderLockHeld )
+				{
+					m_hbLock.ReleaseReaderLock();
+				}
 
 				selmeLorLogger.Log( selmeLorLogger.Level.Error, pumpException.Message, "HeartbeatPump exception" );
 				selmeLorLogger.Log( selmeLorLogger.Level.Error, pumpException.StackTrace, "HeartbeatPump exception" );

@@ -254,20 +254,22 @@ namespace PRINOLOR.xAP.Framework.Transport
 				}
 				catch (SocketException)
 				{
-					// The loop stops once port reaches end_port, so end_port is tried only when it
-					// equals start_port. For a range of 5000 to 5002, ports 5000 and 5001 are
-					// tried.
+					// The loop stops once port passes end_port, so every port of the range is
+					// tried: for a range of 5000 to 5002, ports 5000, 5001 and 5002.
 					port++;
 				}
 
-			} while (!bound && port < end_port);
+			} while (!bound && port <= end_port);
 
 			if (bound)
 			{
                 selmeLorLogger.Log(selmeLorLogger.Level.Info, string.Format("Hub client listener bound to {0}", test_endpoint.ToString()), "HubClientListener");
             }
 			else
+			{
+				test_socket.Close();
 				port = -1;
+			}
 
 			// Returns -1 when nothing was bound. Setup treats any value below the listener base
 			// port as a failure.

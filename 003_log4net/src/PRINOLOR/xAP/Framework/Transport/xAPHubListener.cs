@@ -405,8 +405,6 @@ namespace PRINOLOR.xAP.Framework.Transport
 			{
 				SOLTEVEX.Utilities.selmeLorLogger.Log(SOLTEVEX.Utilities.selmeLorLogger.Level.Info, String.Format("Expiring client {0} on port {1}", entry.ToString(), entry.Port.ToString()), "CheckHubClients");
 				m_hub_clients.Remove(entry.Port);
-				// OnHubClientNotResponding has already registered one disconnect for this entry,
-				// so an expired client is counted twice.
 				SOLTEVEX.xAP.Diagnostics.xAPPerformanceCounters.RegisterHubClientDisconnect();
 			}
 		}
@@ -452,8 +450,6 @@ namespace PRINOLOR.xAP.Framework.Transport
 				throw new System.ArgumentNullException("hub_client_entry");
 			if(!hub_client_entry.IsValid())
 				throw new System.ArgumentException("HubClientEntry is not valid");
-
-			SOLTEVEX.xAP.Diagnostics.xAPPerformanceCounters.RegisterHubClientDisconnect();
 
 			// Fire event
 			FireEventHubClientNotResponding(

@@ -62,7 +62,7 @@ namespace PRINOLOR.xAP.Framework.Transport
             // is cached and the next call detects again.
             m_listening_ip = preferredLocalAddress;
 
-            selmeLorLogger.Log(selmeLorLogger.Level.Info, String.Format("Listen on {0}", m_listening_ip.ToString()), "xAPTransportInfo.GetListeningIP");
+            selmeLorLogger.Log(selmeLorLogger.Level.Info, String.Format("Listen on {0}", m_listening_ip), "xAPTransportInfo.GetListeningIP");
 
             return m_listening_ip;
         }
