@@ -387,8 +387,8 @@ namespace PRINOLOR.xAP.Framework
             { 
                 if (!this.heartbeatInterval.HasValue)
                 {
-                    // The stored value must be boxed as an int. GetIntValue casts it directly and
-                    // throws on any other type.
+                    // In application settings the stored value must be boxed as an int. GetIntValue
+                    // casts it directly and throws on any other type.
                     this.heartbeatInterval = GetIntValue(xAPConfig.HEARTBEAT_INTERVAL);
                 }
 
@@ -759,7 +759,7 @@ namespace PRINOLOR.xAP.Framework
             }
             else if (InProfile(key))
             {
-                return (int)this.Profile.GetValue(this.Section, key);
+                return this.Profile.GetValue(this.Section, key, 0);
             }
 
             return null;
@@ -779,8 +779,9 @@ namespace PRINOLOR.xAP.Framework
             }
             else if (InProfile(key))
             {
-                // Profile values are cast directly, so they must be stored as uint.
-                return (uint)this.Profile.GetValue(this.Section, key);
+                // Profile entries are text, and the setters store them as hex too.
+                UInt32.TryParse(this.Profile.GetValue(this.Section, key) as string, NumberStyles.HexNumber, CultureInfo.CurrentCulture, out u);
+                return u;
             }
 
             return null;
@@ -796,7 +797,7 @@ namespace PRINOLOR.xAP.Framework
             }
             else if (InProfile(key))
             {
-                return (bool)this.Profile.GetValue(this.Section, key);
+                return this.Profile.GetValue(this.Section, key, false);
             }
 
             return null;

@@ -82,9 +82,9 @@ namespace SOLTEVEX.Utilities.Configuration
             string settings_key = context["SettingsKey"] as string;
             if (settings_key == null || settings_key.Length == 0) {
                 selmeLorLogger.Log(selmeLorLogger.Level.Info, "SettingsKey for "+groupName+" is empty. Did you forget to specify it in Settings.cs?", "Configuration");
-                // This falls back to the location of the assembly calling this method, so its
-                // directory and file name decide which config files are read.
-                settings_key = Assembly.GetCallingAssembly().Location; // must be the name of main executable
+                // This falls back to the path of the running program, so its directory and file
+                // name decide which config files are read.
+                settings_key = Application.ExecutablePath; // must be the name of main executable
                 selmeLorLogger.Log(selmeLorLogger.Level.Info, "Reverting to "+settings_key, "Configuration");
             }
 
@@ -158,7 +158,7 @@ namespace SOLTEVEX.Utilities.Configuration
                              if (element.Name == setting.Name && element.Value.ValueXml.InnerText.Trim().Length > 0)
                             {
                                     // do I have to do this...?
-                                    value.SerializedValue = element.Value.ValueXml.InnerText;  // horay for serialized values
+                                    value.SerializedValue = (element.SerializeAs == SettingsSerializeAs.Xml) ? element.Value.ValueXml.InnerXml : element.Value.ValueXml.InnerText;  // horay for serialized values
                                     // Clearing Deserialized and then reading PropertyValue makes
                                     // the value deserialize from this string now. The read is kept
                                     // for that side effect.
@@ -175,7 +175,7 @@ namespace SOLTEVEX.Utilities.Configuration
                             if (element.Name == setting.Name)
                             {
                                 // do I have to do this...?
-                                value.SerializedValue = element.Value.ValueXml.InnerText;  // horay for serialized values
+                                value.SerializedValue = (element.SerializeAs == SettingsSerializeAs.Xml) ? element.Value.ValueXml.InnerXml : element.Value.ValueXml.InnerText;  // horay for serialized values
                                 value.Deserialized = false;
                                 {
                                     ; object tempvar2 = value.PropertyValue;
@@ -215,6 +215,9 @@ namespace SOLTEVEX.Utilities.Configuration
 
 
             string settings_key = context["SettingsKey"] as string;
+            // An empty key falls back to the running program, as in GetPropertyValues.
+            if (settings_key == null || settings_key.Length == 0)
+                settings_key = Application.ExecutablePath;
 
             string new_config_filename = settings_key + ".config";
 
@@ -240,6 +243,12 @@ namespace SOLTEVEX.Utilities.Configuration
                 {
 
                     ClientSettingsSection user_settings = userGroup.Sections[groupName] as ClientSettingsSection;
+                    // A file that has no section for this group gets one.
+                    if (user_settings == null)
+                    {
+                        user_settings = new ClientSettingsSection();
+                        userGroup.Sections.Add(groupName, user_settings);
+                    }
 
                     // Only dirty user-scoped values are written. Each is added whole (replacing
                     // an element of the same name), so a setting the file lacks is written too.
