@@ -127,6 +127,21 @@ namespace xAPViewer.Tests
 			( (DeviceTag) lounge.Tag ).ShowMessages = DeviceTag.SHOW_STATUS.HIDE;
 
 			Assert.Equal( new[] { "acme.lamp.lounge - <r>no messages</r>" }, tree.GetFilterDescriptions() );
+
+			DeviceTag tag = (DeviceTag) lounge.Tag;
+			tag.ShowTargetMessages = DeviceTag.SHOW_STATUS.SHOW;
+			Assert.Equal( tag.FilterText(), new DeviceTag( tag ).FilterText() );
+		}
+
+		[Fact]
+		public void MessageNodesDescribeThemselvesAndMatchTheirDevice()
+		{
+			xAPListenerErrorEventArgs error = new xAPListenerErrorEventArgs( new Exception( "closed" ) );
+			Assert.Equal( "Data received from: ", new xAPMessageNode( error, error.From ).DescribeInOneLine() );
+
+			xAPHeaderBase lamp = Header( LAMP );
+			xAPHeartbeat bulb = (xAPHeartbeat) Header( LAMP_HB.Replace( "FF123400", "FF123401" ).Replace( "lounge", "lounge:bulb" ) );
+			Assert.True( new xAPMessageNode( bulb ).CompareLogicalAddressWith( lamp.Source, lamp.UID, 52001 ) );
 		}
 
 		/// <summary>

@@ -71,7 +71,8 @@ namespace PRINOLOR.xAP.Framework.Windows
 		SHOW_STATUS m_show_heartbeats;
 		SHOW_STATUS m_show_messages;
 		/// <summary>
-		/// No constructor sets this field, so it starts at DEFAULT because that enum value is 0.
+		/// Of the constructors only the copy constructor sets this field; the others leave it at
+		/// DEFAULT because that enum value is 0.
 		/// </summary>
 		SHOW_STATUS m_show_target_messsages;
 
@@ -115,8 +116,8 @@ namespace PRINOLOR.xAP.Framework.Windows
 		public DeviceTag(DeviceTag rhs)
 		{
 			this.m_node = rhs.Node;
-			// Address and UID are both cloned, so rhs must have them set; the TreeNode reference
-			// is shared rather than copied.
+			// Address and UID are both cloned, so rhs must have them set; the TreeNode and extra
+			// tag references are shared rather than copied.
 			this.m_address = (xAPAddressBase)rhs.Address.Clone();
 			this.m_uid = (xAPHeaderUID)rhs.UID.Clone();
 			this.m_port = rhs.Port;
@@ -126,6 +127,8 @@ namespace PRINOLOR.xAP.Framework.Windows
 			this.m_timestamp = rhs.TimeStamp;
 			this.m_show_heartbeats = rhs.ShowHeartbeats;
 			this.m_show_messages = rhs.ShowMessages;
+			this.m_show_target_messsages = rhs.ShowTargetMessages;
+			this.m_extra = rhs.ExtraTag;
 		}
 		
 		/// Some of the initialization is not always known at

@@ -135,9 +135,8 @@ namespace PRINOLOR.xAP.Framework.Windows
             }
             else
             {
-                // This branch dereferences From, so raw data built with a null endpoint throws
-                // here.
-                decription = string.Format("Data received from: {0}", From.ToString());
+                // A null endpoint, which the general constructor allows, formats as empty text.
+                decription = string.Format("Data received from: {0}", From);
             }
             return decription;
         }
@@ -177,7 +176,11 @@ namespace PRINOLOR.xAP.Framework.Windows
             else if (IsHeartbeat)
             {
                 pkt_source = Heartbeat.Source;
-                pkt_uid = Heartbeat.UID;
+                if (pkt_source.HasSubaddress)
+                {
+                    pkt_source = new xAPHeaderSource(pkt_source.LogicalName);
+                }
+                pkt_uid = Heartbeat.UID.DeviceAddress;
                 pkt_port = Heartbeat.Port;
             }
             else
