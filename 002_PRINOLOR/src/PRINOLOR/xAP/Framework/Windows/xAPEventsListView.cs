@@ -60,6 +60,7 @@ namespace PRINOLOR.xAP.Framework.Windows
             delgHubClientRenewed = new xAPHubListener.HubConnectionHandler(HubClientRenewed);
             delgHubHeartbeatReceived = new xAPListener.MessageReceivedHandler(HubHeartbeatReceived);
             delgMessageReceived = new xAPListener.MessageReceivedHandler(MessageReceived);
+            delgUnfilteredMessageReceived = new xAPListener.MessageReceivedHandler(MessageReceived);
             delgUnknownMessage = new xAPListener.UnknownMessageHandler(UnknownMessageReceived);
             delgListenerError = new xAPListener.ListenerErrorHandler(ListenerError);
             delgInvalidMessage = new xAPListener.InvalidMessageHandler(InvalidMessage);
@@ -84,6 +85,7 @@ namespace PRINOLOR.xAP.Framework.Windows
         {
             base.OnHandleCreated(e);
 
+            MouseDown -= HandleMouseDown;
             MouseDown += HandleMouseDown;
 
             // Columns are built here rather than in the constructor, because measuring text needs
@@ -124,6 +126,7 @@ namespace PRINOLOR.xAP.Framework.Windows
                 Columns.Add("From", i, HorizontalAlignment.Left);
 
                 f = g.MeasureString("Class.Type.SubType ", Font).Width;
+                g.Dispose();
                 i = Convert.ToInt32(f) + 2;
                 Columns.Add("Class", i, HorizontalAlignment.Left);
 
@@ -166,7 +169,7 @@ namespace PRINOLOR.xAP.Framework.Windows
             float f = g.MeasureString("192.168.00.000:0000 ", Font).Width;
             int i = Convert.ToInt32(f) + 2;
 
-            g = null;
+            g.Dispose();
 
             return i;
         }
