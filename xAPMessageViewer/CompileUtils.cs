@@ -100,10 +100,10 @@ namespace PRINOLOR.xAP.Applications.Viewer
         /// </summary>
         public static object FindInterface(Assembly DLL, string InterfaceName)
         {
-            foreach (Type dll in DLL.GetTypes())
+            foreach (Type type in DLL.GetTypes())
             {
-                if (dll.GetInterface(InterfaceName, true) != null)
-                    return DLL.CreateInstance(dll.FullName);
+                if (type.GetInterface(InterfaceName, true) != null)
+                    return DLL.CreateInstance(type.FullName);
             }
             return null;
         }

@@ -107,7 +107,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 
 		#endregion
 
-		#region Impementation
+		#region Implementation
 		/// <summary>
 		/// Gets all check marks setting.
 		/// Associates the same check mark setting with
@@ -117,7 +117,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 
 
 
-		private void ToggleAllCheckedItems(bool bChecked)
+		private void SetAllItemsChecked(bool bChecked)
 		{
 			if(Items.Count<1)
 				return;
@@ -131,14 +131,14 @@ namespace PRINOLOR.xAP.Applications.Viewer
 
 		public void CheckAll()
 		{
-			ToggleAllCheckedItems(true);
+			SetAllItemsChecked(true);
 		}
 		/// <summary>
 		/// Unchecks all items
 		/// </summary>
 		public void UnCheckAll()
 		{
-			ToggleAllCheckedItems(false);
+			SetAllItemsChecked(false);
 		}
 		#endregion
 
@@ -314,7 +314,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				if(index>-1 && index<Items.Count) 
 				{
 					//get the data from the data object.
-					ci=(CheckedListItem)e.Data.GetData("CheckedListItemFormat");
+					ci=(CheckedListItem)e.Data.GetData(CheckedListItemFormat.Name);
 					//Insert the new item into the list
 					Items.Insert(index, ci.m_item);
 					// The check state travels with the item, so a moved or copied entry keeps its
@@ -327,7 +327,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
                     
 				else 
 				{//if not a valid drop position add the item to the end of the list.
-					ci= (CheckedListItem)e.Data.GetData("CheckedListItemFormat");
+					ci= (CheckedListItem)e.Data.GetData(CheckedListItemFormat.Name);
 					// Add returns the new index, which is the last position. This keeps
 					// SelectedIndex and idropIndex pointing at the appended item.
 					index=this.Items.Add(ci.m_item);

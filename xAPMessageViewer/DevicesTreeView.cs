@@ -249,9 +249,9 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			TreeNode node = FindxAPplication(header.Source, header.UID, port);
 			if ( (null != node) && (null != node.Tag))
 			{
-				DeviceTag source = (DeviceTag)node.Tag;
+				DeviceTag device_tag = (DeviceTag)node.Tag;
 				/* call behind the scenes expire now so that the tag is called with tree lock held */
-				source.ForciblyExpireNow();
+				device_tag.ForciblyExpireNow();
 			}
 			if ( null != node)
 			{
@@ -282,8 +282,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 					{
 						if (null != n.Tag)
 						{
-							DeviceTag device_node = (DeviceTag)n.Tag;
-							RemovexAPplication(device_node.Address, device_node.UID, device_node.Port);
+							DeviceTag device_tag = (DeviceTag)n.Tag;
+							RemovexAPplication(device_tag.Address, device_tag.UID, device_tag.Port);
 						}
 					}
 				}
@@ -660,8 +660,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			foreach (TreeNode node in nodes_to_remove)
 			{
 				OnDeviceRemoved (node);
-				DeviceTag device_node = (DeviceTag)node.Tag;	/* device node should exist */
-				RemovexAPplication(device_node.Address, device_node.UID, device_node.Port);	/* without broadcast */
+				DeviceTag device_tag = (DeviceTag)node.Tag;	/* device node should exist */
+				RemovexAPplication(device_tag.Address, device_tag.UID, device_tag.Port);	/* without broadcast */
 			}
 		}
 
@@ -879,9 +879,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		public bool IsMessageOwnedBySelectedNode (xAPMessage msg)
 		{
 			TreeNode leaf_node = this.FindxAPplication(msg.Header);
-			bool owned = false;
-			owned = this.IsMessageOwnedBySelectedNode (msg, leaf_node);
-			return owned;
+			return this.IsMessageOwnedBySelectedNode (msg, leaf_node);
 		}
 
 		/// <summary>
@@ -971,7 +969,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			private System.Windows.Forms.Timer m_timer;
 			public ANIMATE_HEARTBEAT_TIMER (TreeNode node) : base(node)
 			{
-				Node.ImageIndex = 5;	/* active pump */
+				Node.ImageIndex = IMAGE_ACTIVE_PUMP;
 				m_state = STATE.NORMAL;
 				m_timer = new System.Windows.Forms.Timer();
 				m_timer.Interval = HEARTBEAT_ANIMATION_TIMER;
@@ -987,7 +985,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 						// Only NORMAL is ever set, so the first tick ends the animation.
 						case STATE.NORMAL:
 							m_timer.Stop();
-							Node.ImageIndex = 4;		/* pump */
+							Node.ImageIndex = IMAGE_PUMP;
 							m_timer.Dispose();
 							DeviceTag tag = (DeviceTag)Node.Tag;
 							tag.ExtraTag = null;

@@ -56,7 +56,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 
                         this.MainForm.ResetTreeAndGrid();
 
-                        LoadSaveHistoryState state = new LoadSaveHistoryState((IProgressCallback)null, this.MainForm.LoadHistoryDialog.FileName);
+                        LoadSaveHistoryState state = new LoadSaveHistoryState(null, this.MainForm.LoadHistoryDialog.FileName);
 
                         ThreadPool.QueueUserWorkItem(new WaitCallback(LoadMessageHistoryThreadProc), state);
                     }
@@ -81,7 +81,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
         {
             Cursor saved = Cursor.Current;
             FileStream f = null;
-            LoadSaveHistoryState load_temp = null;
+            LoadSaveHistoryState load_state = null;
             string final_status = null;
 
             Cursor.Current = Cursors.WaitCursor;
@@ -93,11 +93,11 @@ namespace PRINOLOR.xAP.Applications.Viewer
                 formatter.Binder = new HistoryBinder();
                 int loaded = 0;
 
-                load_temp = state as LoadSaveHistoryState;
+                load_state = state as LoadSaveHistoryState;
 
-                this.MainForm.OutputMessageBarStatusMessage(String.Format("Loading message history from file {0}...", load_temp.FileName));
+                this.MainForm.OutputMessageBarStatusMessage(String.Format("Loading message history from file {0}...", load_state.FileName));
 
-                f = File.OpenRead(load_temp.FileName);
+                f = File.OpenRead(load_state.FileName);
                 header = (HistoryHeader)formatter.Deserialize(f);
 
                 if (header.IsCompatible() == true)

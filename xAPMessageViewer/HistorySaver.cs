@@ -21,7 +21,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		public void Save()
 		{
 			// Never assigned in this method, so the End call in the catch block below never runs.
-			MWA.Progress.ProgressWindow progress_widow = null;
+			MWA.Progress.ProgressWindow progress_window = null;
 			try
 			{
 				//
@@ -55,8 +55,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			}
 			catch(System.Exception ex)
 			{
-				if( progress_widow != null )
-					progress_widow.End();
+				if( progress_window != null )
+					progress_window.End();
 				MessageBox.Show(this.MainForm.Form, "Message history save failed:" + ex.Message, xAPSettings.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				this.MainForm.OutputMessageBarStatusMessage("");
 			}
@@ -157,12 +157,12 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			foreach(ListViewItem item in this.MainForm.EventsGrid.Items)
 				SaveListViewItem(header.Count, item, ref loop);
 		}
-		private void SaveListViewItem(int total, ListViewItem selected_event, ref int loop)
+		private void SaveListViewItem(int total, ListViewItem item, ref int loop)
 		{
 			// Message rows carry their xAPMessageNode in Tag. Hub event rows have no Tag and hold
 			// no message, so they are skipped (and left out of the header's count).
-			if( selected_event.Tag == null ) return;
-			xAPMessageNode tag = (xAPMessageNode)selected_event.Tag;
+			if( item.Tag == null ) return;
+			xAPMessageNode tag = (xAPMessageNode)item.Tag;
 			SaveEvent(total, tag, ref loop);
 		}
 		private void SaveEvent(int total, xAPMessageNode tag, ref int loop)

@@ -133,7 +133,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator11;
 		private System.Windows.Forms.ToolStripMenuItem menuToolsStartListening;
 		private System.Windows.Forms.ToolStripMenuItem menuToolsPauseListening;
-		private System.Windows.Forms.ToolStripMenuItem menuHelpxAPAutomation;
+		private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem xAPOnTheWebToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator12;
 		private System.Windows.Forms.ToolStripMenuItem menuHelpAbout;
@@ -466,9 +466,9 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		private void RestoreSplitterPosition()
 		{
 			// 200 is used when the profile holds no saved value yet.
-			int pos = (int)xAPConfig.AMSProfile.GetValue(
+			int pos = xAPConfig.AMSProfile.GetValue(
 				xAPUIConfigurationOptions.WINDOW_PLACEMENT, 
-				"SplitterPosition", (int)200);
+				"SplitterPosition", 200);
 			// The saved distance must leave Panel1MinSize on the left and Panel2MinSize on the
 			// right. With a width of 826 and a Panel2MinSize of 25, anything up to 801 is
 			// accepted. Setting an out-of-range SplitterDistance throws, so an invalid value is
@@ -766,10 +766,10 @@ namespace PRINOLOR.xAP.Applications.Viewer
 		{
 			// A negative count is shown as 0, e.g. "Subs:  0", since the designer text already
 			// ends in a space.
-			string devices = String.Format("{0} {1}", m_subaddress_text, 
+			string subaddresses = String.Format("{0} {1}", m_subaddress_text, 
 				Math.Max(0, DevicesTree.SubaddressCount));
 
-			SetBarPanelText(this.SubaddressPanel, devices);
+			SetBarPanelText(this.SubaddressPanel, subaddresses);
 		}
 
 		/// <summary>
@@ -882,8 +882,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				Thread.Sleep(1000);
 
 				// The view is wrapped in an array so it reaches BuildView as its single argument.
-				object[] objArray = new object[] { default_view };
-				var ar = BeginInvoke(new ViewDelegate(BuildView), objArray);
+				var ar = BeginInvoke(new ViewDelegate(BuildView), new object[] { default_view });
 				EndInvoke(ar);
 
 				OutputMessageBarStatusMessage("Starting xAP listener...");
@@ -1233,10 +1232,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
             // be used once the handle exists. The message is logged first in either case.
             selmeLorLogger.LogTrace(message, "Viewer status bar");
             
-            object[] objArray = new object[] { message };
-
 			BeginInvoke(new OutputMessageBarHandler(
-				OutputMessageBarStatusMessage_UIThread), objArray);
+				OutputMessageBarStatusMessage_UIThread), new object[] { message });
 		}
 
 		/// <summary>
@@ -2096,7 +2093,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			this.toolStripSeparator11 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuToolsStartListening = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuToolsPauseListening = new System.Windows.Forms.ToolStripMenuItem();
-			this.menuHelpxAPAutomation = new System.Windows.Forms.ToolStripMenuItem();
+			this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.xAPOnTheWebToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripSeparator12 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuHelpAbout = new System.Windows.Forms.ToolStripMenuItem();
@@ -2693,7 +2690,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				this.fileToolStripMenuItem,
 				this.editToolStripMenuItem,
 				this.toolsToolStripMenuItem,
-				this.menuHelpxAPAutomation});
+				this.helpToolStripMenuItem});
 			this.mainMenuStrip.Location = new System.Drawing.Point(0, 0);
 			this.mainMenuStrip.Name = "mainMenuStrip";
 			this.mainMenuStrip.Size = new System.Drawing.Size(826, 24);
@@ -2855,8 +2852,8 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			this.menuToolsPauseListening.Size = new System.Drawing.Size(198, 22);
 			this.menuToolsPauseListening.Text = "Pause";
 			this.menuToolsPauseListening.Click += new System.EventHandler(this.menuToolsPauseListening_Activate);
-			// menuHelpxAPAutomation
-			this.menuHelpxAPAutomation.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			// helpToolStripMenuItem
+			this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.xAPOnTheWebToolStripMenuItem,
 				new System.Windows.Forms.ToolStripMenuItem("xAP Framework on the Web", null, this.menuHelpxAPFramework_Activate, "menuHelpxAPFramework"),
 				new System.Windows.Forms.ToolStripMenuItem("Learn More about xAP", null, this.menuHelpLearnMore_Activate, "menuHelpLearnMore"),
@@ -2864,9 +2861,9 @@ namespace PRINOLOR.xAP.Applications.Viewer
 				new System.Windows.Forms.ToolStripMenuItem("Viewer Updates", null, this.menuHelpAppUpdates_Activate, "menuHelpAppUpdates"),
 				this.toolStripSeparator12,
 				this.menuHelpAbout});
-			this.menuHelpxAPAutomation.Name = "menuHelpxAPAutomation";
-			this.menuHelpxAPAutomation.Size = new System.Drawing.Size(44, 20);
-			this.menuHelpxAPAutomation.Text = "Help";
+			this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
+			this.helpToolStripMenuItem.Size = new System.Drawing.Size(44, 20);
+			this.helpToolStripMenuItem.Text = "Help";
 			// xAPOnTheWebToolStripMenuItem
 			this.xAPOnTheWebToolStripMenuItem.Name = "xAPOnTheWebToolStripMenuItem";
 			this.xAPOnTheWebToolStripMenuItem.Size = new System.Drawing.Size(222, 22);

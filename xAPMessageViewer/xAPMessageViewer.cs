@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using PRINOLOR.xAP.Framework;
+using PRINOLOR.xAP.Framework.Message;
 
 namespace PRINOLOR.xAP.Applications.Viewer
 {
@@ -19,7 +20,7 @@ namespace PRINOLOR.xAP.Applications.Viewer
 			Application.SetCompatibleTextRenderingDefault(false);
 
 			// Set the config settings
-			xAPConfig.HeaderSourceVendor = "selmeLor";
+			xAPConfig.HeaderSourceVendor = xAPHeaderSource.DEFAULT_SOURCE_VENDOR;
 			xAPConfig.HeaderSourceDevice = "Viewer";
 
 			Application.Run(new MainForm());

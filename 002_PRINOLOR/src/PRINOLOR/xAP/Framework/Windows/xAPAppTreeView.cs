@@ -22,8 +22,8 @@ namespace PRINOLOR.xAP.Framework.Windows
         /// A leaf instance node shows the idle pump; DevicesTreeView shows the active pump for a
         /// second on each heartbeat.
         /// </summary>
-        private const int IMAGE_PUMP = 4;
-        private const int IMAGE_ACTIVE_PUMP = 5;
+        protected const int IMAGE_PUMP = 4;
+        protected const int IMAGE_ACTIVE_PUMP = 5;
 
         protected TreeNode m_root_node;
         private UID_FINDER m_uid_finder;
