@@ -74,7 +74,7 @@ namespace PRINOLOR.xAP.Framework.Windows
 		/// Of the constructors only the copy constructor sets this field; the others leave it at
 		/// DEFAULT because that enum value is 0.
 		/// </summary>
-		SHOW_STATUS m_show_target_messsages;
+		SHOW_STATUS m_show_target_messages;
 
 		EXTRA_TAG m_extra;
 
@@ -127,7 +127,7 @@ namespace PRINOLOR.xAP.Framework.Windows
 			this.m_timestamp = rhs.TimeStamp;
 			this.m_show_heartbeats = rhs.ShowHeartbeats;
 			this.m_show_messages = rhs.ShowMessages;
-			this.m_show_target_messsages = rhs.ShowTargetMessages;
+			this.m_show_target_messages = rhs.ShowTargetMessages;
 			this.m_extra = rhs.ExtraTag;
 		}
 		
@@ -137,8 +137,8 @@ namespace PRINOLOR.xAP.Framework.Windows
 		{
 			this.m_node     = node;
 			// The heartbeat must carry a Source and a UID, or the Clone calls throw.
-			this.m_address  = (xAPAddressBase)((xAPHeaderBase)hb).Source.Clone();
-			this.m_uid      = (xAPHeaderUID)((xAPHeaderBase)hb).UID.Clone();
+			this.m_address  = (xAPAddressBase)hb.Source.Clone();
+			this.m_uid      = (xAPHeaderUID)hb.UID.Clone();
 			this.m_port = hb.Port;
 			this.m_interval = hb.Interval;
 			this.m_show_uid = false;
@@ -212,8 +212,8 @@ namespace PRINOLOR.xAP.Framework.Windows
 
 		public SHOW_STATUS ShowTargetMessages
 		{
-			get { return m_show_target_messsages; }
-			set { m_show_target_messsages = value; }
+			get { return m_show_target_messages; }
+			set { m_show_target_messages = value; }
 		}
 
 		public EXTRA_TAG ExtraTag
@@ -235,7 +235,7 @@ namespace PRINOLOR.xAP.Framework.Windows
 			StringBuilder b = new StringBuilder();
 			if ((m_show_heartbeats != SHOW_STATUS.DEFAULT) ||
 				(m_show_messages != SHOW_STATUS.DEFAULT) ||
-				(m_show_target_messsages != SHOW_STATUS.DEFAULT))
+				(m_show_target_messages != SHOW_STATUS.DEFAULT))
 			{
 				// With messages hidden and heartbeats shown, the result is the address, " - ",
 				// "<r>no messages</r>", ", " and then "<g>show heartbeats</g>".
@@ -265,7 +265,7 @@ namespace PRINOLOR.xAP.Framework.Windows
 					first_time = false;
 				}
 				
-				if (m_show_target_messsages == SHOW_STATUS.SHOW)
+				if (m_show_target_messages == SHOW_STATUS.SHOW)
 				{
 					if (first_time == false)
 					{

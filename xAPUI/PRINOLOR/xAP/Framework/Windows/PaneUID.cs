@@ -75,8 +75,7 @@ namespace PRINOLOR.xAP.Framework.Windows {
             // Reselecting the extended format reformats the stored extended ID, which must parse
             // as hex.
             if (selectedItem.isExtended && this.currentFormat.isExtended) {
-                uint num = uint.Parse(this.deviceUIDv13, NumberStyles.AllowHexSpecifier);
-                this.deviceUIDv13 = selectedItem.formatter.FormatDeviceID(num);
+                this.deviceUIDv13 = selectedItem.formatter.FormatDeviceID(uint.Parse(this.deviceUIDv13, NumberStyles.AllowHexSpecifier));
             }
             // This is assigned last so that every check above compares against the format being
             // left.
@@ -101,13 +100,12 @@ namespace PRINOLOR.xAP.Framework.Windows {
             this.textUniqueDeviceID.Text = formatter.FormatDeviceID(config.UniqueDeviceID);
             this.textSubaddress.Text = formatter.FormatSubaddressNode(config.SubaddressNode);
             string extendedUIDFormat = config.ExtendedUIDFormat;
-            UIDFormatEntry entry = new UIDFormatEntry("NNDDDDSS", "NNDDDDSS v1.2", true);
-            UIDFormatEntry entry2 = new UIDFormatEntry(extendedUIDFormat, extendedUIDFormat + " (extended)", false);
-            UIDFormatEntry[] items = new UIDFormatEntry[] { entry, entry2 };
-            this.comboBoxUIDFormat.Items.AddRange(items);
+            UIDFormatEntry legacyEntry = new UIDFormatEntry(xAPHeaderUID.LEGACY_TEMPLATE, "NNDDDDSS v1.2", true);
+            UIDFormatEntry extendedEntry = new UIDFormatEntry(extendedUIDFormat, extendedUIDFormat + " (extended)", false);
+            this.comboBoxUIDFormat.Items.AddRange(new UIDFormatEntry[] { legacyEntry, extendedEntry });
             // Assigning SelectedItem raises SelectedIndexChanged, which reads currentFormat.
             // Setting currentFormat first means the handler sees the same format on both sides.
-            this.currentFormat = config.UseExtendedUIDs ? entry2 : entry;
+            this.currentFormat = config.UseExtendedUIDs ? extendedEntry : legacyEntry;
             this.comboBoxUIDFormat.SelectedItem = this.currentFormat;
             // The loaded text becomes the stored value for the active format. When starting in
             // v1.2, deviceUIDv13 stays null until the first switch fills it.

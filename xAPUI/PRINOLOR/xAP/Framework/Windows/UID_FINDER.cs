@@ -71,8 +71,7 @@ namespace PRINOLOR.xAP.Framework.Windows
             {
                 throw new ArgumentException("Invalid hunt UID", "uid");
             }
-            UID_BUCKET found_bucket = (UID_BUCKET)Table[uid.ToString()];
-            return found_bucket;
+            return (UID_BUCKET)Table[uid.ToString()];
         }
 
         /// <summary>
@@ -186,8 +185,7 @@ namespace PRINOLOR.xAP.Framework.Windows
         {
             get
             {
-                DeviceTag ta = (DeviceTag)Node.Tag;
-                return ta;
+                return (DeviceTag)Node.Tag;
             }
         }
         public xAPAddressBase Address
@@ -236,11 +234,11 @@ namespace PRINOLOR.xAP.Framework.Windows
 
         public TreeNode Find(xAPAddressBase address, xAPHeaderUID uid, int port)
         {
-            UID_BUCKET_ENTRY temp = FindEntry(address, uid, port);
+            UID_BUCKET_ENTRY entry = FindEntry(address, uid, port);
             TreeNode found_node = null;
-            if (temp != null)
+            if (entry != null)
             {
-                found_node = temp.Node;
+                found_node = entry.Node;
             }
             return found_node;
         }

@@ -270,21 +270,21 @@ namespace PRINOLOR.xAP.Framework.Windows
             Clipboard.SetDataObject(ToStringSelectedItems());
         }
 
-        private MessageBarOutputHandler d;
+        private MessageBarOutputHandler m_message_bar_output;
         public event MessageBarOutputHandler MessageBarOutput
         {
             // Synchronized accessors lock on the instance, so subscribers can be added or removed
             // from any thread.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { d += value; }
+            add { m_message_bar_output += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { d -= value; }
+            remove { m_message_bar_output -= value; }
         }
         protected void OnMessageBarOutput(string text)
         {
-            if (d != null) // if there are subscribers
+            if (m_message_bar_output != null) // if there are subscribers
             {
-                d(this, new xAPMessageBarEventArgs(text)); // notify
+                m_message_bar_output(this, new xAPMessageBarEventArgs(text)); // notify
             }
         }
 
@@ -351,22 +351,21 @@ namespace PRINOLOR.xAP.Framework.Windows
         /// Listener events can arrive on non-UI threads. Invoke marshals the add to the UI thread
         /// and blocks the caller until it is done.
         /// </summary>
-        protected void AddNewItemToList(ListViewItem item1)
+        protected void AddNewItemToList(ListViewItem item)
         {
             if (InvokeRequired)
             {
-                object[] objs = { item1 };
                 this.Invoke(
-                    new ListViewItemHandler(AddNewItemToListUIThread), objs);
+                    new ListViewItemHandler(AddNewItemToListUIThread), new object[] { item });
                 return;
             }
 
-            AddNewItemToListUIThread(item1);
+            AddNewItemToListUIThread(item);
         }
 
-        protected void AddNewItemToListUIThread(ListViewItem item1)
+        protected void AddNewItemToListUIThread(ListViewItem item)
         {
-            AddToListAndMaintainMaxSize(item1);
+            AddToListAndMaintainMaxSize(item);
         }
 
         /// <summary>
@@ -607,14 +606,14 @@ namespace PRINOLOR.xAP.Framework.Windows
         }
 
         /// <summary>
-        /// max_chars actually limits lines. A tooltip keeps the first 25 lines followed by "...",
+        /// max_lines limits the lines. A tooltip keeps the first 25 lines followed by "...",
         /// so a 30-line message shows 25 lines and "...". Copying has no limit.
         /// </summary>
         public virtual string ToStringItem(ListViewItem item, bool forToolTip)
         {
             // Any message longer than x lines is chopped...
             //
-            int max_chars = forToolTip ? 25 : int.MaxValue;
+            int max_lines = forToolTip ? 25 : int.MaxValue;
 
             #region Determine tooltip text
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -641,10 +640,10 @@ namespace PRINOLOR.xAP.Framework.Windows
                     }
 
                     string[] toolTipLines = tooltip.Split('\n');
-                    if (toolTipLines.Length > max_chars)
+                    if (toolTipLines.Length > max_lines)
                     {
                         #region Chop if necessary
-                        for (int n = 0; n < max_chars; ++n)
+                        for (int n = 0; n < max_lines; ++n)
                         {
                             sb.Append(toolTipLines[n]);
                             sb.Append('\n');

@@ -122,23 +122,23 @@ namespace PRINOLOR.xAP.Framework.Windows
 
         public string DescribeInOneLine()
         {
-            string decription = "";
+            string description = "";
             if (IsMessage)
             {
                 xAPMessage message = Message;
-                decription = string.Format("{0} :: {1}", message.Header.Source.ToString(), message.Body.ConcatenateMessageBlockNames());
+                description = string.Format("{0} :: {1}", message.Header.Source.ToString(), message.Body.ConcatenateMessageBlockNames());
             }
             else if (IsHeartbeat)
             {
                 xAPHeartbeat heartbeat = Heartbeat;
-                decription = string.Format("Heartbeat from: {0}", heartbeat.Source.ToString());
+                description = string.Format("Heartbeat from: {0}", heartbeat.Source.ToString());
             }
             else
             {
                 // A null endpoint, which the general constructor allows, formats as empty text.
-                decription = string.Format("Data received from: {0}", From);
+                description = string.Format("Data received from: {0}", From);
             }
-            return decription;
+            return description;
         }
         /// <summary>
         /// Matches on the logical name with any subaddress removed, plus the device part of the

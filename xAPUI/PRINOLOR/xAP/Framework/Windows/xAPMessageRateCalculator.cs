@@ -198,8 +198,8 @@ namespace PRINOLOR.xAP.Framework.Windows
                 // the average.
                 TimeSpan running_time = DateTime.Now - m_startup_time;
                 double running_seconds = running_time.TotalSeconds;
-                double running_running_minutes = running_seconds / 60.0;
-                double rate_per_minute = (double)m_msg_count / running_running_minutes;
+                double running_minutes = running_seconds / 60.0;
+                double rate_per_minute = (double)m_msg_count / running_minutes;
                 // A caller-supplied Format that does not take a numeric argument 0 throws
                 // FormatException here, on the timer tick.
                 string rate_text = string.Format(m_format, rate_per_minute);
