@@ -65,16 +65,16 @@ namespace SOLTEVEX.Utilities
 			Log(Level.Trace, message, category);
 		}
 
-		private static string FormatIntro(string msg, Level level)
+		private static string FormatIntro(string category, Level level)
 		{
 			// The "ff" format gives hundredths of a second, not milliseconds.
-			return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ff") + " " + TraceLevelString(level) + " " + msg;
+			return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ff") + " " + TraceLevelString(level) + " " + category;
 		}
 
-		private static bool IsTrace(Level level, string trace)
+		private static bool IsTrace(Level level, string switchName)
 		{
 			TraceSwitch traceSwitch;
-			switch (trace)
+			switch (switchName)
 			{
 				case "General": traceSwitch = generalSwitch; break;
 				case "selmeLor": traceSwitch = selmeLorSwitch; break;

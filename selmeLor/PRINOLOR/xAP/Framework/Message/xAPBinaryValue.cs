@@ -117,10 +117,8 @@ namespace PRINOLOR.xAP.Framework.Message
 			{
 				// Lowercase hex letters are rejected because only uppercase appear in this set.
 				const string HEX_DIGIT = "0123456789ABCDEF";
-				char ch;
-				foreach ( char s in Value )
+				foreach ( char ch in Value )
 				{
-					ch = s;
 					valid &= ( HEX_DIGIT.IndexOf( ch ) >= 0 );
 				}
 				if ( !valid && (reason != null) )

@@ -152,9 +152,7 @@ namespace PRINOLOR.xAP.Framework.Message
                 // No null or validity check here, unlike Version. Text that is not a valid version
                 // can be stored, and IsValid reports it later through Version.IsValid.
                 xAPHeaderVersion v = new xAPHeaderVersion( value );
-                // The cast only selects the Add(HEADER_KEYWORD_TYPE, xAPPairValue) overload. The
-                // stored object is still an xAPHeaderVersion, so the Version getter's cast works.
-                Add( xAPInfo.HEADER_KEYWORD_TYPE.VERSION, (xAPPairValue)v );
+                Add( xAPInfo.HEADER_KEYWORD_TYPE.VERSION, v );
             }
         }
 
@@ -182,7 +180,7 @@ namespace PRINOLOR.xAP.Framework.Message
             {
                 // Stored without a validity check; IsValid reports a bad hop later.
                 xAPHeaderHop h = new xAPHeaderHop( value );
-                Add( xAPInfo.HEADER_KEYWORD_TYPE.HOP, ( xAPPairValue ) h );
+                Add( xAPInfo.HEADER_KEYWORD_TYPE.HOP, h );
             }
         }
 
@@ -211,7 +209,7 @@ namespace PRINOLOR.xAP.Framework.Message
                 // Stored without a validity check; the subaddress rules in IsValid still apply to
                 // it.
                 xAPHeaderUID v = new xAPHeaderUID( value );
-                Add( xAPInfo.HEADER_KEYWORD_TYPE.UID, ( xAPPairValue )v );
+                Add( xAPInfo.HEADER_KEYWORD_TYPE.UID, v );
             }
         }
 
@@ -776,7 +774,7 @@ namespace PRINOLOR.xAP.Framework.Message
                 // compare by individual fields in order determined by sorted collection
                 string key;
                 xAPInfo.HEADER_KEYWORD_TYPE key_type;
-                xAPPairValue rhs_val;
+                xAPPairValue lhs_val;
                 int key_compare;
                 // Fields are compared in this header's enumeration order, and the first difference
                 // decides the result. Fields that only the argument has never affect it.
@@ -789,11 +787,11 @@ namespace PRINOLOR.xAP.Framework.Message
                     // validation.
                     if ( key_type == xAPInfo.HEADER_KEYWORD_TYPE.INVALID_HEADER_PAIR_TYPE ) { continue; }
 
-                    rhs_val = (xAPPairValue) de.Value;
+                    lhs_val = (xAPPairValue) de.Value;
 
                     // The values are compared as text, ignoring case, so "ABC" and "abc" are
                     // equal.
-                    key_compare = string.Compare( rhs_val.Value, rhs.Contains( key ) ? rhs.Get( key ).Value : null, true );
+                    key_compare = string.Compare( lhs_val.Value, rhs.Contains( key ) ? rhs.Get( key ).Value : null, true );
                     if ( key_compare != 0 )
                     {
                         return key_compare;

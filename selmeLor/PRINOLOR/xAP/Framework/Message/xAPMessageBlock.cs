@@ -168,7 +168,7 @@ namespace PRINOLOR.xAP.Framework.Message
 		/// an pre-existing valid message block as copied as constructor parameter
 		/// </summary>
 		/// <param name="rhs">The source block providing the data for construction</param>
-		public xAPMessageBlock ( xAPMessageBlock rhs ) : base ( (xAPPairCollectionBase) rhs )
+		public xAPMessageBlock ( xAPMessageBlock rhs ) : base ( rhs )
 		{
 			if ( rhs == null )
 			{
@@ -270,7 +270,7 @@ namespace PRINOLOR.xAP.Framework.Message
 					return null;
 				}
 				xAPPairValue existing_value = this.Get ( xAPInfo.xAPGrammar.FORMATTED_DATE );
-				return existing_value.Value;;
+				return existing_value.Value;
 			}
 			set 
 			{ 
@@ -294,7 +294,7 @@ namespace PRINOLOR.xAP.Framework.Message
 					return null;
 				}
 				xAPPairValue existing_value = this.Get ( xAPInfo.xAPGrammar.FORMATTED_TIME );
-				return existing_value.Value;;
+				return existing_value.Value;
 			}
 			set 
 			{ 
@@ -318,12 +318,11 @@ namespace PRINOLOR.xAP.Framework.Message
 
 				// This is a direct cast of the stored pair value. If the field holds some other
 				// pair type, the get throws InvalidCastException.
-				xAPDuration retval = (xAPDuration) this.Get ( xAPInfo.xAPGrammar.DURATION ); 
-				return retval;
+				return (xAPDuration) this.Get ( xAPInfo.xAPGrammar.DURATION );
 			}
 			set 
 			{ 
-				this.Add ( xAPInfo.xAPGrammar.DURATION, (xAPPairValue) value);
+				this.Add ( xAPInfo.xAPGrammar.DURATION, value);
 			}
 		}
 
@@ -350,7 +349,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 		//////////////////////////////////////////////////////////////////////////
 		///
-		#region Convencience methods //////////////////////////////////////////////
+		#region Convenience methods //////////////////////////////////////////////
 
 		/// <summary> 
 		/// Obtains a mandatory, yet optionally empty "Yes" or "NO" field value from the block. If the field is not contained in the block an exception is thrown.
@@ -364,7 +363,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 			if  ( Contains ( pair_name ) )
 			{
-				xAPPairValue existing_value = (xAPPairValue) Get ( pair_name );
+				xAPPairValue existing_value = Get ( pair_name );
 
 				// ParseYesNo accepts only "Yes" or "No" in any letter case. An empty or other
 				// value throws FormatException.
@@ -396,7 +395,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 			if  ( Contains ( pair_name ) )
 			{
-				xAPPairValue existing_value = (xAPPairValue) Get ( pair_name );
+				xAPPairValue existing_value = Get ( pair_name );
 
 				retval = ParseYesNo ( existing_value.Value );
 			}
@@ -415,7 +414,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 			if  ( Contains ( pair_name ) )
 			{
-				xAPPairValue existing_value = (xAPPairValue) Get ( pair_name );
+				xAPPairValue existing_value = Get ( pair_name );
 
 				// "0" and "1" are accepted here, in addition to "true" and "false" in any case.
 				retval = ParseBoolean( existing_value.Value );
@@ -442,7 +441,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 			if  ( Contains ( pair_name ) )
 			{
-				xAPPairValue existing_value = (xAPPairValue) Get ( pair_name );
+				xAPPairValue existing_value = Get ( pair_name );
 
 				retval = ParseBoolean ( existing_value.Value );
 			}
@@ -466,7 +465,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 			if  ( Contains ( pair_name ) )
 			{
-				xAPPairValue existing_value = (xAPPairValue) Get ( pair_name );
+				xAPPairValue existing_value = Get ( pair_name );
 
 				retval = ParseYesNo ( existing_value.Value );
 			}
@@ -626,7 +625,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 			StringBuilder sb = new StringBuilder ();
 
-			string intro = info.Indent;
+			string indent = info.Indent;
 
 			// The layout is the block name line, a BLOCK_START line, one indented pair line per
 			// entry, then BLOCK_END. A block with two pairs therefore gives five lines.
@@ -639,7 +638,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 				// The separator comes from each value, so different pair value types in one block
 				// may be written with different separators.
-				sb.AppendFormat ( "{0}{1}{2}{3}{4}", intro, element_name, value.Separator (), value.ToString (), info.EndOfLine );
+				sb.AppendFormat ( "{0}{1}{2}{3}{4}", indent, element_name, value.Separator (), value.ToString (), info.EndOfLine );
 			}
 
 			// Unless TerminateLastLine is set, the text ends right after BLOCK_END with no line
@@ -1425,8 +1424,7 @@ namespace PRINOLOR.xAP.Framework.Message
 		{
 			// Cloning goes through the copy constructor, so cloning an invalid block throws
 			// ArgumentException.
-			xAPMessageBlock retval = new xAPMessageBlock ( this );
-			return retval;
+			return new xAPMessageBlock ( this );
 		}
 
 		/// <summary>

@@ -242,7 +242,7 @@ namespace PRINOLOR.xAP.Framework.Message
 			// Block indexes start at 1, which is the lowest value NextBlockNumber hands out.
 			if (block_index <= 0)
 			{
-				throw( new ArgumentOutOfRangeException("block_index", (object)block_index, "Indexed message blocks cannot be numbered zero or less") );
+				throw( new ArgumentOutOfRangeException("block_index", block_index, "Indexed message blocks cannot be numbered zero or less") );
 			}
 
 			foreach( xAPMessageBlock block in m_blocks )
@@ -264,7 +264,7 @@ namespace PRINOLOR.xAP.Framework.Message
 			}
 			if (block_index <= 0)
 			{
-				throw( new ArgumentOutOfRangeException("block_index", (object)block_index, "Indexed message blocks cannot be numbered zero or less") );
+				throw( new ArgumentOutOfRangeException("block_index", block_index, "Indexed message blocks cannot be numbered zero or less") );
 			}
 
 			string name = block_name.NameExcludingIndex.FullName;
@@ -425,7 +425,6 @@ namespace PRINOLOR.xAP.Framework.Message
 		{
 			xAPMessageFormatInfo format_info = xAPMessageFormatInfo.ConstructFormatInfoFromFormatString( format, formatProvider );
 			StringBuilder the_string = new StringBuilder();
-			string not_string_start = format_info.Indent;
 			bool first_time = true;
 
 			foreach( xAPMessageBlock block in m_blocks )
@@ -460,7 +459,7 @@ namespace PRINOLOR.xAP.Framework.Message
 		/// <returns>true if valid else false</returns>
 		public virtual bool IsValid()
 		{
-			return IsValid( (IIsValidFailure)null );
+			return IsValid( null );
 		}
 
 		/// <summary>
@@ -520,8 +519,7 @@ namespace PRINOLOR.xAP.Framework.Message
 		{
 			// Goes through the copy constructor, so cloning an invalid body throws, and the copy
 			// has UniqueBlockNames false.
-			object copy = new xAPMessageBody( this );
-			return copy;
+			return new xAPMessageBody( this );
 		}
 
 		/// <summary>

@@ -341,7 +341,7 @@ namespace PRINOLOR.xAP.Framework.Message
 
 		#endregion
 
-		#region IDictonary Implementation
+		#region IDictionary Implementation
 
 		public Boolean IsReadOnly
 		{
@@ -531,7 +531,7 @@ namespace PRINOLOR.xAP.Framework.Message
 			System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
 
 		/// <summary>
-		/// This regex is declared but not used by the code shown.
+		/// This regex is declared but not used.
 		/// </summary>
 		public static readonly System.Text.RegularExpressions.Regex UIDComponentValueAllFFRegex = new System.Text.RegularExpressions.Regex(
 			@"^(FF){1,}$",
@@ -631,7 +631,7 @@ namespace PRINOLOR.xAP.Framework.Message
 			m_network  = m_formatter.FormatNetworkID(network_domain_id);
 			m_device   = m_formatter.FormatDeviceID(device_id);
 			m_sub = m_formatter.FormatSubaddressNode(subaddress_node);
-			base.Value = m_formatter.FormatUID(m_network, m_device, m_sub);;
+			base.Value = m_formatter.FormatUID(m_network, m_device, m_sub);
 		}
 	
 		/// <summary>
@@ -658,7 +658,7 @@ namespace PRINOLOR.xAP.Framework.Message
 			m_network  = m_formatter.FormatNetworkID(network_domain_id);
 			m_device   = m_formatter.FormatDeviceID(device_id);
 			m_sub = m_formatter.FormatSubaddressNode(subaddress_node);
-			base.Value = m_formatter.FormatUID(m_network, m_device, m_sub);;
+			base.Value = m_formatter.FormatUID(m_network, m_device, m_sub);
 		}
 
 		/// <summary>
@@ -682,7 +682,7 @@ namespace PRINOLOR.xAP.Framework.Message
 			m_network  = m_formatter.FormatNetworkID(network_domain_id);
 			m_device   = m_formatter.FormatDeviceID(device_id);
 			m_sub = m_formatter.FormatSubaddressNode(subaddress_node);
-			base.Value = m_formatter.FormatUID(m_network, m_device, m_sub);;
+			base.Value = m_formatter.FormatUID(m_network, m_device, m_sub);
 		}
 
 		/// <summary>
@@ -1264,8 +1264,8 @@ namespace PRINOLOR.xAP.Framework.Message
 		{
 			// Legacy templates join the fields with no separators, and extended ones use '.' and
 			// ':'.
-			string od_fmt = m_isOldFormat ? "{0}{1}{2}" : "{0}.{1}:{2}";
-			return string.Format(od_fmt, FormatNetworkID(n), FormatDeviceID(d), FormatSubaddressNode(s));
+			string uid_format = m_isOldFormat ? "{0}{1}{2}" : "{0}.{1}:{2}";
+			return string.Format(uid_format, FormatNetworkID(n), FormatDeviceID(d), FormatSubaddressNode(s));
 		}
 
 		private string Right(string str, int count)

@@ -139,7 +139,7 @@ namespace PRINOLOR.xAP.Framework.Plugins
 			lock (heartbeat)
 			{
 				if (m_filter_header != null)
-					m_filter_header.Target = new xAPTargetAddress((xAPAddressBase)heartbeat.Source);
+					m_filter_header.Target = new xAPTargetAddress(heartbeat.Source);
 			}
 
 			if (m_heartbeat != null)

@@ -482,7 +482,7 @@ namespace PRINOLOR.xAP.Framework.Transport
 			int port = heartbeat_message.Port;
 
 			// Check that the port is valid - just in case!
-			if(port != -1)
+			if(port != xAPHeartbeat.UNKNOWN_PORT_NUMBER)
 			{
 				if(heartbeat_message.IsStopped)
 				{

@@ -76,12 +76,12 @@ namespace PRINOLOR.xAP.Framework.Transport
         {
             // This overload reads the setting on every call, never probes adapters and never
             // touches the cached listening address.
-            string configServer = selmeLor.Properties.Settings.Default.ListeningIP;
+            string configuredListeningIP = selmeLor.Properties.Settings.Default.ListeningIP;
             IPAddress preferredLocalAddress = default_value;
             // previously set in app config. If not set we will compute one
-            if (configServer.Length > 0)
+            if (configuredListeningIP.Length > 0)
             {
-                if (!IPAddress.TryParse(configServer, out preferredLocalAddress))
+                if (!IPAddress.TryParse(configuredListeningIP, out preferredLocalAddress))
                 {
                     // TryParse sets its out argument to null on failure, so the caller's default
                     // has to be restored here.
