@@ -11,7 +11,6 @@ using PRINOLOR.xAP.Framework;
 using PRINOLOR.xAP.Framework.Message;
 using PRINOLOR.xAP.Framework.Transport;
 using PRINOLOR.xAP.Framework.Windows;
-using MWA.Progress;
 
 namespace PRINOLOR.xAP.Applications.Viewer
 {
